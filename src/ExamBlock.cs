@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class ExamBlock : MonoBehaviour
+{
+    public UISprite actionIcon;
+    public string Word_Sprite;
+    private AudioClip temp_Audio;
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    //Click to Play Word Audio
+    public void PlaySound()
+    {
+        if (temp_Audio == null)
+        {
+            temp_Audio = Resources.Load("Audio/" + Word_Sprite) as AudioClip;
+        }
+        GetComponent<AudioSource>().Stop();
+        GetComponent<AudioSource>().clip = temp_Audio;
+        GetComponent<AudioSource>().Play();
+    }
+
+    public void CorrectAns()
+    {
+        //圈圈 參考螢幕左上 資源庫
+        actionIcon.spriteName = "圈4";
+        actionIcon.gameObject.SetActive(true);
+    }
+
+    public void ErrorAns()
+    {
+        //叉叉 參考螢幕左上 資源庫
+        actionIcon.spriteName = "叉叉";
+        actionIcon.gameObject.SetActive(true);
+    }
+
+    public void CleanAns()
+    {
+        actionIcon.gameObject.SetActive(false);
+    }
+}

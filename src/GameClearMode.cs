@@ -1,0 +1,100 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class GameClearMode : MonoBehaviour
+{
+    public UIScrollView SV;
+    public UIGrid Grid;
+    public GameObject ItemPrefab;
+    public UILabel PronunciationLabel;
+	public UILabel CountLabel;
+
+    public GameObject RootData { get; set; }
+    public GameObject FirstItem { get; set; }
+    private GameObject mLastClick;
+
+    // Use this for initialization
+    void Start ()
+    {
+        wordAdd ();
+        CountLabel.text = string.Format("{0}/{1}", 
+                                        RecordMgr.RData.CollectionList.Count, 
+                                        CCommonData.TextCount);
+
+        ChangeClick(FirstItem);
+
+
+
+
+	}
+	
+	void OnEnable()
+    {
+        InputMgr.Instance.UpdateLayer(gameObject, true);
+        InputMgr.Instance.RegEscKeyUp(gameObject, LevelWinUI.Instance.OnBack);
+    }
+
+    void OnDisable()
+    {
+        InputMgr.Instance.UpdateLayer(gameObject, false);
+    }
+
+    public void wordAdd()
+    {
+        CChapData chap = RecordMgr.GetChapData(GlobalData.Instance.Chap, false);
+
+        List<string> goodArr = new List<string>();
+        for (int i=0; i < chap.ClearWordList.Count; i++)
+        {
+            string clearW = chap.ClearWordList[i];
+
+            if (clearW.Contains("_"))
+            {
+                clearW = clearW.Split('_')[1];
+            }
+
+            if (!goodArr.Contains(clearW))
+            {
+                goodArr.Add(clearW);
+            }
+        }
+    
+        for (int i = 0; i < goodArr.Count; i++)
+        {
+            GameObject obj = NGUITools.AddChild(Grid.gameObject, ItemPrefab) as GameObject;
+            ClearPicBlockItem CPI = obj.GetComponent<ClearPicBlockItem>();
+            CPI.SetData(CWord.AutoGetSprite(goodArr[i], 0));
+            CPI.Root = gameObject;
+
+            if (i == 0)
+            {
+                FirstItem = obj;
+                SoundMgr.Instance.PlayWord(goodArr[i]);
+            }
+        }
+        Grid.Reposition ();
+        SV.ResetPosition ();
+    }
+
+    public void ChangeClick(GameObject nowClick)
+    {
+        try
+        {
+            mLastClick.GetComponent<ClearPicBlockItem>().Frame.gameObject.SetActive(false);
+            mLastClick.GetComponent<TweenScale>().PlayReverse();
+        }
+        catch (System.Exception)
+        {
+
+        }
+
+        ClearPicBlockItem item = nowClick.GetComponent<ClearPicBlockItem>();
+        item.beenClick();
+
+        mLastClick = nowClick;
+
+        string sName = item.PicBlock.spriteName;
+
+        PronunciationLabel.text = CStringData.GetString(sName.Split('_')[1]);
+    }
+}
