@@ -91,7 +91,7 @@ public class SetLangUI : MonoBehaviour
                     {
                         ga.LogEvent("發音", "詢問解鎖", "混合");
 
-                        string askText = CStringData.GetString("UnlockString_MixMode");
+                        string askText = string.Format(CStringData.GetString("UnlockString_MixMode"), CCommonData.Data.UnlockMixModeCost);
                         MsgBoxUI.Instance.ShowAsk(askText, () =>
                         {
                             int costDiamond = CCommonData.Data.UnlockMixModeCost;

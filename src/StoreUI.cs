@@ -441,7 +441,7 @@ public class StoreUI : BaseUI2
             _ShowUnlockMsgUI(askText, successText, costDiamond, () =>
             {
                 recMgr.Diamond -= costDiamond;
-                GaMgr.Instance.SendAnalytics(string.Format("100{0:00}", chap));
+                GaMgr.Instance.SendAnalytics(string.Format("100{0:00}", chap), 0);
 
                 chapInfo.AddChapData(chap);
                 RecordMgr.OnDataChange();

@@ -1,0 +1,211 @@
+// Stands in for the Unity player: registers the scene builders, runs frames and executes the typed
+// commands of DESIGN.md "The start" (wait, key, call, set, show, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public static class Host
+{
+    /// <summary>True once the game asked to quit (or the quit command ran).</summary>
+    public static bool Quit { get; private set; }
+
+    static StringBuilder mOut = new StringBuilder();
+    static readonly object Bad = new object();
+
+    public static void Boot(string dataDir)
+    {
+        PlayerLoop.Reset();
+        Application.persistentDataPath = dataDir;
+        Directory.CreateDirectory(dataDir);
+        Quit = false;
+        PlayerLoop.AddScene("Boot", BootScene.Build);
+        PlayerLoop.AddScene("Menu", MenuScene.Build);
+        PlayerLoop.AddScene("LevelGame", LevelScene.Build);
+        PlayerLoop.AddScene("NewExamLevel_NGUI", ExamScenes.BuildExam);
+        PlayerLoop.AddScene("NewMutiExamLevel_NGUI", ExamScenes.BuildMutiExam);
+        PlayerLoop.Start(0);
+    }
+
+    /// <summary>Executes one command line; returns what the command itself printed.</summary>
+    public static string Run(string commandLine)
+    {
+        mOut.Clear();
+        // words; "quoted words" keep their spaces (object names such as "Level (3)")
+        string[] w = Regex.Matches(commandLine, "\"[^\"]*\"\\S*|\\S+").Select(m => m.Value.Replace("\"", "")).ToArray();
+        try
+        {
+            switch (w.Length == 0 ? "" : w[0])
+            {
+                case "": break;
+                case "wait": _Frames((int)Math.Round(double.Parse(w[1], CultureInfo.InvariantCulture) * 30)); break;
+                case "key": PlayerLoop.Press(Enum.Parse<KeyCode>(w[1])); _Frames(1); break;
+                case "call": _Call(w); break;
+                case "set": _Set(w); break;
+                case "show": _Show(w.Length > 1 ? w[1] : null); break;
+                case "quit": Quit = true; break;
+                default: _Print("error: unknown command " + w[0]); break;
+            }
+        }
+        catch (Exception e)
+        {
+            _Print("error: " + (e is TargetInvocationException ? e.InnerException : e));
+        }
+        return mOut.ToString();
+    }
+
+    static void _Print(string line)
+    {
+        Console.Out.WriteLine(line);
+        mOut.AppendLine(line);
+    }
+
+    static void _Frames(int n)
+    {
+        for (int i = 0; i < n && !Quit; i++)
+        {
+            Quit = !PlayerLoop.Frame();
+        }
+    }
+
+    /// <summary>Active objects under go, depth-first in scene order.</summary>
+    static IEnumerable<GameObject> _Walk(GameObject go)
+    {
+        if (!go.activeInHierarchy) yield break;
+        yield return go;
+        for (int i = 0; i < go.transform.childCount; i++)
+        {
+            foreach (GameObject c in _Walk(go.transform.GetChild(i).gameObject)) yield return c;
+        }
+    }
+
+    /// <summary>OBJ[i]: the i-th (from 0) active object named OBJ or carrying a component of type OBJ.</summary>
+    static GameObject _Find(string spec, out string name)
+    {
+        Match m = Regex.Match(spec, @"^(.*)\[(\d+)\]$");
+        name = m.Success ? m.Groups[1].Value : spec;
+        string n = name;
+        return PlayerLoop.Roots.ToArray().SelectMany(_Walk)
+            .Where(go => go.name == n || go.GetComponents<Component>().Any(c => c.GetType().Name == n))
+            .Skip(m.Success ? int.Parse(m.Groups[2].Value) : 0).FirstOrDefault();
+    }
+
+    /// <summary>The object's components, those of type name first.</summary>
+    static IEnumerable<Component> _Comps(GameObject go, string name)
+    {
+        return go.GetComponents<Component>().OrderBy(c => c.GetType().Name == name ? 0 : 1);
+    }
+
+    static object _Convert(string s, Type t)
+    {
+        try
+        {
+            if (t == typeof(string)) return s;
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            {
+                GameObject go = _Find(s, out _);
+                object o = go == null ? null : t == typeof(GameObject) ? go : go.GetComponent(t);
+                return o ?? Bad;
+            }
+            if (t.IsEnum) return Enum.Parse(t, s);
+            return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+        }
+        catch (Exception)
+        {
+            return Bad;
+        }
+    }
+
+    /// <summary>call OBJ METHOD [ARG...], as an NGUI button's delegate does, then one frame.</summary>
+    static void _Call(string[] w)
+    {
+        GameObject go = _Find(w[1], out string name);
+        if (go == null)
+        {
+            _Print("error: no object " + w[1]);
+            return;
+        }
+        int n = w.Length - 3;
+        foreach (Component c in _Comps(go, name))
+        {
+            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == w[2]))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                if (ps.Length < n || ps.Skip(n).Any(p => !p.HasDefaultValue)) continue;
+                object[] args = ps.Select((p, i) => i < n ? _Convert(w[3 + i], p.ParameterType) : p.DefaultValue).ToArray();
+                if (args.Contains(Bad)) continue;
+                try
+                {
+                    m.Invoke(c, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogError(e.InnerException.ToString());
+                }
+                _Frames(1);
+                return;
+            }
+        }
+        _Print("error: no method " + w[2] + "(" + n + " args) on " + w[1]);
+    }
+
+    /// <summary>set OBJ MEMBER VALUE: a field or property of one of the object's components.</summary>
+    static void _Set(string[] w)
+    {
+        GameObject go = _Find(w[1], out string name);
+        if (go == null)
+        {
+            _Print("error: no object " + w[1]);
+            return;
+        }
+        foreach (Component c in _Comps(go, name))
+        {
+            FieldInfo f = c.GetType().GetField(w[2]);
+            PropertyInfo p = f == null ? c.GetType().GetProperty(w[2]) : null;
+            Type t = f != null ? f.FieldType : p != null && p.CanWrite ? p.PropertyType : null;
+            if (t == null) continue;
+            object v = _Convert(w[3], t);
+            if (v == Bad)
+            {
+                _Print("error: bad value " + w[3]);
+            }
+            else if (f != null)
+            {
+                f.SetValue(c, v);
+            }
+            else
+            {
+                p.SetValue(c, v);
+            }
+            return;
+        }
+        _Print("error: no member " + w[2] + " on " + w[1]);
+    }
+
+    /// <summary>One line per active object under OBJ (or the scene): indented name, label text, sprite name.</summary>
+    static void _Show(string spec)
+    {
+        GameObject top = spec == null ? null : _Find(spec, out _);
+        if (spec != null && top == null)
+        {
+            _Print("error: no object " + spec);
+            return;
+        }
+        foreach (GameObject o in (top == null ? PlayerLoop.Roots.ToArray() : new[] { top }).SelectMany(_Walk).ToArray())
+        {
+            int d = 0;
+            for (Transform t = o.transform; t.gameObject != top && t.parent != null; t = t.parent) d++;
+            string line = new string(' ', 2 * d) + o.name;
+            UILabel label = o.GetComponent<UILabel>();
+            UISprite sprite = o.GetComponent<UISprite>();
+            if (label != null) line += " \"" + label.text?.Replace("\n", "\\n") + "\"";
+            if (sprite != null) line += " [" + sprite.spriteName + "]";
+            _Print(line);
+        }
+    }
+}

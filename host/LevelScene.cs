@@ -1,0 +1,195 @@
+// Builds the "LevelGame" scene: LevelGameStart, and under its own UI Root the board (LevelBlockUI with its
+// PicBlockItem, Combo and link-effect prefabs), the status bar (LevelStatusUI with DesTime) and the level's
+// screens (win, lose, pause, help, quit), wired as Unity's inspector would.
+using UnityEngine;
+
+public static class LevelScene
+{
+    public static void Build()
+    {
+        UIRoot root = Kit.Make<UIRoot>("UI Root");
+        Kit.Make<LevelGameStart>().BlockSprite = Off(Kit.Obj("BlockSprite", root));
+
+        LevelBlockUI block = Kit.Make<LevelBlockUI>(root);
+        Transform v = Vis(block, out block.VisibleRoot);
+        v.gameObject.AddComponent<UIPanel>();
+        block.Grid = Kit.Make<UIGrid>("Grid", v);
+        block.WaitProcessing = Off(Kit.Obj("WaitProcessing", v));
+        block.ComboPanel = Kit.Obj("ComboPanel", v);
+        block.LinkFxPanel = Kit.Obj("LinkFxPanel", v);
+        block.PicBlockItemPrefab = _Tile();
+        block.LinkFxPrefab = PlayerLoop.Prefab("LinkFx");
+        block.LinkFxPrefab.AddComponent<DestorySelf>().lifeTime = 0.5f;
+        Combo combo = PlayerLoop.Prefab("Combo").AddComponent<Combo>();
+        combo.Combo_Sprite = combo.gameObject.AddComponent<UISprite>();
+        combo.Combo_Numbers = Ns("Combo_Numbers", combo);
+        Kit.OnFinished(Tw<TweenAlpha>(combo, true), combo, "DestorySelf");
+        block.ComboPrefab = combo.gameObject;
+
+        LevelStatusUI st = Kit.Make<LevelStatusUI>(root);
+        v = Vis(st, out st.VisibleRoot);
+        v.gameObject.AddComponent<UIPanel>();
+        st.TimeBar = Kit.Make<UISlider>("DesTime", v).gameObject.AddComponent<DesTime>();
+        st.TimeBar.RedFlashObj = Off(Kit.Obj("RedFlashObj", st.TimeBar));
+        Off(st.TimeBar.gameObject);
+        st.ChapLabel = Kit.Make<UILabel>("ChapLabel", v);
+        st.LevelLabel = Kit.Make<UILabel>("LevelLabel", v);
+        st.DiamondLabel = Kit.Make<UILabel>("DiamondLabel", v);
+        Tw<TweenScale>(st.DiamondLabel);
+        st.TipLabel = Kit.Make<UILabel>("TipLabel", v);
+        Tw<TweenScale>(st.TipLabel);
+        st.DiamondPlusFxParent = st.TipPlusFxParent = v.gameObject;
+        st.DiamondPlusFxPrefab = _LabelFx("DiamondPlusFx");
+        st.TipPlusFxPrefab = _LabelFx("TipPlusFx");
+
+        _Win(root);
+        LevelLoseUI lose = Kit.Make<LevelLoseUI>(root);
+        Vis(lose, out lose.VisibleRoot);
+        LevelPauseUI pause = Kit.Make<LevelPauseUI>(root);
+        v = Vis(pause, out pause.VisibleRoot);
+        pause.TotalVolumeSlider = Kit.Make<UISlider>("TotalVolumeSlider", v);
+        pause.BgMusicSlider = Kit.Make<UISlider>("BgMusicSlider", v);
+        LevelHelpUI help = Kit.Make<LevelHelpUI>(root);
+        v = Vis(help, out help.VisibleRoot);
+        help.Obj1 = Kit.Make<TweenAlpha>("Obj1", v).gameObject;
+        help.Obj2 = Off(Kit.Make<TweenAlpha>("Obj2", v).gameObject);
+        help.Obj3 = Off(Kit.Make<TweenAlpha>("Obj3", v).gameObject);
+        LevelQuitUI quit = Kit.Make<LevelQuitUI>(root);
+        Vis(quit, out quit.VisibleRoot);
+    }
+
+    static void _Win(UIRoot root)
+    {
+        LevelWinUI win = Kit.Make<LevelWinUI>(root);
+        Transform v = Vis(win, out win.VisibleRoot);
+        win.FxCamera = Kit.Obj("FxCamera", v);
+        win.Fx_Panels = Kit.Obj("Fx_Panels", v);
+        Transform p1 = Part(out win.Part1, "Part1", v, true);
+        win.WinFX_PreFabs = new GameObject[] { PlayerLoop.Prefab("WinFx1"), PlayerLoop.Prefab("WinFx2"), PlayerLoop.Prefab("WinFx3") };
+        win.Labels = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            win.Labels[i] = Off(Kit.Obj("Label" + i, p1));
+            Kit.OnFinished(Tw<TweenScale>(win.Labels[i].transform, true), win, "SetWinFx");
+        }
+        win.Labels[3].AddComponent<UILabel>();
+        win.Labels[3].AddComponent<NumberSet>();
+        win.stamp = Off(Kit.Obj("stamp", p1));
+        Kit.OnFinished(Tw<TweenScale>(win.stamp.transform, true), win, "SetWinFx");
+        win.ChapNs = Ns("ChapNs", p1);
+        win.LevelNs = Ns("LevelNs", p1);
+        Kit.OnFinished(win.Part1.GetComponent<TweenAlpha>(), win, "SetWinFx");
+
+        Transform p2 = Part(out win.Part2, "Part2", v, false);
+        win.Part2.AddComponent<BoxCollider>().enabled = false;
+        win.Treasure = Kit.Make<BoxCollider>("Treasure", p2).gameObject;
+        win.TreasureTop = Kit.Make<Animator>("TreasureTop", win.Treasure.transform).gameObject;
+        win.TreasureBody = Kit.Make<Animator>("TreasureBody", win.Treasure.transform).gameObject;
+        win.TreasureLight = Kit.Obj("TreasureLight", p2);
+        win.Gold_PreFab = PlayerLoop.Prefab("Gold");
+        win.Tip_PreFab = PlayerLoop.Prefab("Tip");
+        win.TreasureGoldFxPrefab = PlayerLoop.Prefab("TreasureGoldFx");
+        win.TreasureHintFxPrefab = PlayerLoop.Prefab("TreasureHintFx");
+
+        Transform p3 = Part(out win.Part3_NormalMode, "Part3_NormalMode", v, false);
+        win.HiraWordSprite = Kit.Make<UISprite>("HiraWordSprite", p3);
+        win.HiraWordLabel = Kit.Make<UILabel>("HiraWordLabel", p3);
+        win.KataWordSprite = Kit.Make<UISprite>("KataWordSprite", p3);
+        win.KataWordLabel = Kit.Make<UILabel>("KataWordLabel", p3);
+        win.TeachWordLabel = Kit.Make<UILabel>("TeachWordLabel", p3);
+        win.WordInfoSprite = Kit.Make<UISprite>("WordInfoSprite", p3);
+        win.NewSpriteObj = Off(Kit.Obj("NewSpriteObj", p3));
+
+        Transform p4 = Part(out win.Part3_OverViewMode, "Part3_OverViewMode", v, false);
+        GameClearMode gc = Kit.Make<GameClearMode>(p4);
+        gc.SV = Kit.Make<UIScrollView>("SV", gc);
+        gc.Grid = Kit.Make<UIGrid>("Grid", gc.SV);
+        gc.PronunciationLabel = Kit.Make<UILabel>("PronunciationLabel", gc);
+        gc.CountLabel = Kit.Make<UILabel>("CountLabel", gc);
+        ClearPicBlockItem item = PlayerLoop.Prefab("ClearPicBlockItem").AddComponent<ClearPicBlockItem>();
+        Tw<TweenScale>(item);
+        item.PicBlock = Kit.Make<UISprite>("PicBlock", item);
+        item.Frame = Kit.Make<UISprite>("Frame", item);
+        Off(item.Frame.gameObject);
+        item.NewIcon = Off(Kit.Obj("NewIcon", item));
+        gc.ItemPrefab = item.gameObject;
+    }
+
+    // One tile: tap target, icon, frame, twinkle, selection scale, white flash and the line texture.
+    static GameObject _Tile()
+    {
+        PicBlockItem pb = PlayerLoop.Prefab("PicBlockItem").AddComponent<PicBlockItem>();
+        pb.Collider = pb.gameObject.AddComponent<BoxCollider>();
+        pb.RandomTR = Tw<TweenRotation>(pb);
+        pb.RandomTR.duration = 0.3f;
+        pb.RandomTR.to = new Vector3(0f, 90f, 0f);
+        Kit.OnFinished(pb.RandomTR, pb, "OnRandomAnimEnd");
+        pb.RestoreBlockTS = Tw<TweenScale>(pb);
+        pb.RestoreBlockTS.duration = 0.3f;
+        pb.RestoreBlockTS.from = Vector3.zero;
+        Kit.OnFinished(pb.RestoreBlockTS, pb, "OnRestoreBlockAnimEnd");
+        pb.BlockTweenScale = Tw<TweenScale>(Kit.Obj("BlockTweenScale", pb).transform);
+        pb.BlockTweenScale.duration = 0.1f;
+        pb.BlockTweenScale.to = new Vector3(1.1f, 1.1f, 1f);
+        Transform b = pb.BlockTweenScale.transform;
+        pb.IconSprite = Kit.Make<UISprite>("IconSprite", b);
+        pb.TwinklingFrame = Kit.Make<UISprite>("TwinklingFrame", b);
+        Tw<TweenAlpha>(pb.TwinklingFrame);
+        pb.FrameSprite = Kit.Make<UISprite>("FrameSprite", b);
+        pb.WhiteBlockSprite = Kit.Make<UISprite>("WhiteBlockSprite", b);
+        Tw<TweenScale>(pb.WhiteBlockSprite).duration = 0.3f;
+        TweenAlpha wa = Tw<TweenAlpha>(pb.WhiteBlockSprite);
+        wa.duration = 0.3f;
+        wa.to = 0f;
+        Kit.OnFinished(wa, pb, "OnWhiteMaskFinish");
+        Off(pb.WhiteBlockSprite.gameObject);
+        pb.LineTx = Kit.Make<UITexture>("LineTx", pb);
+        Off(pb.LineTx.gameObject);
+        return pb.gameObject;
+    }
+
+    // A "+N" effect that LevelStatusUI writes into through GetComponentInChildren<UILabel>.
+    static GameObject _LabelFx(string name)
+    {
+        GameObject go = PlayerLoop.Prefab(name);
+        Kit.Make<UILabel>("Label", go.transform);
+        go.AddComponent<DestorySelf>().lifeTime = 1f;
+        return go;
+    }
+
+    // A screen's VisibleRoot child, hidden until the screen shows it.
+    static Transform Vis(Component ui, out GameObject visibleRoot)
+    {
+        visibleRoot = Off(Kit.Obj("VisibleRoot", ui));
+        return visibleRoot.transform;
+    }
+
+    // One panel of the win screen, faded by its TweenAlpha.
+    static Transform Part(out GameObject part, string name, Component parent, bool active)
+    {
+        part = Kit.Obj(name, parent);
+        part.AddComponent<TweenAlpha>().enabled = active;
+        part.SetActive(active);
+        return part.transform;
+    }
+
+    // A tween as a prefab holds it: still until played, unless it plays on its own when shown.
+    static T Tw<T>(Component c, bool autoPlay = false) where T : UITweener
+    {
+        T t = c.gameObject.AddComponent<T>();
+        t.enabled = autoPlay;
+        return t;
+    }
+
+    // A number shown by NumberSet in the label on its own object.
+    static NumberSet Ns(string name, Component parent)
+    {
+        return Kit.Make<UILabel>(name, parent).gameObject.AddComponent<NumberSet>();
+    }
+
+    static GameObject Off(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+}

@@ -1,0 +1,162 @@
+// Stand-in for NGUI's widgets, containers and NGUITools: the components hold their values
+// (alpha, color, depth, spriteName, text, value...) and draw nothing.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>Base of UIWidget and UIPanel: what TweenAlpha fades.</summary>
+public abstract class UIRect : MonoBehaviour
+{
+    public abstract float alpha { get; set; }
+}
+
+public class UIWidget : UIRect
+{
+    public Color color = Color.white;
+    public int depth;
+    public int width = 100;
+    public int height = 100;
+
+    public override float alpha
+    {
+        get { return color.a; }
+        set { color.a = value; }
+    }
+}
+
+public class UISprite : UIWidget
+{
+    public string spriteName;
+}
+
+public class UILabel : UIWidget
+{
+    public string text = "";
+}
+
+public class UITexture : UIWidget
+{
+    public Texture2D mainTexture;
+}
+
+public class UIPanel : UIRect
+{
+    public int depth;
+    [SerializeField] float mAlpha = 1f;
+
+    public override float alpha
+    {
+        get { return mAlpha; }
+        set { mAlpha = value; }
+    }
+}
+
+/// <summary>list holds the enabled roots, in the order they were enabled.</summary>
+public class UIRoot : MonoBehaviour
+{
+    public static List<UIRoot> list = new List<UIRoot>();
+
+    private void OnEnable()
+    {
+        list.Add(this);
+    }
+
+    private void OnDisable()
+    {
+        list.Remove(this);
+    }
+}
+
+public class UISlider : MonoBehaviour
+{
+    public float value = 1f;
+}
+
+/// <summary>Nothing is dragged here: isDragging stays false and ResetPosition moves nothing.</summary>
+public class UIScrollView : MonoBehaviour
+{
+    public bool isDragging;
+
+    public void ResetPosition()
+    {
+    }
+}
+
+/// <summary>Lays its active children out in cells; enabling it lays them out on the next Update.</summary>
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement { Horizontal, Vertical }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public int maxPerLine;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+
+    private void Update()
+    {
+        Reposition();
+        enabled = false;
+    }
+
+    public void Reposition()
+    {
+        int i = 0;
+        for (int c = 0; c < transform.childCount; c++)
+        {
+            Transform t = transform.GetChild(c);
+            if (!t.gameObject.activeSelf)
+            {
+                continue;
+            }
+            int line = maxPerLine > 0 ? i / maxPerLine : 0;
+            int cell = maxPerLine > 0 ? i % maxPerLine : i;
+            t.localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(cell * cellWidth, -line * cellHeight, 0f)
+                : new Vector3(line * cellWidth, -cell * cellHeight, 0f);
+            i++;
+        }
+    }
+}
+
+/// <summary>Rows have no measured size here, so Reposition moves nothing.</summary>
+public class UITable : MonoBehaviour
+{
+    public void Reposition()
+    {
+    }
+}
+
+public class UIButtonColor : MonoBehaviour
+{
+    public enum State { Normal, Hover, Pressed, Disabled }
+
+    public State state = State.Normal;
+}
+
+public class UIButton : UIButtonColor
+{
+    public bool isEnabled
+    {
+        get { return enabled; }
+        set
+        {
+            enabled = value;
+            state = value ? State.Normal : State.Disabled;
+        }
+    }
+}
+
+public static class NGUITools
+{
+    /// <summary>A clone of prefab under parent: local position zero, scale one, parent's layer.</summary>
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        GameObject go = Object.Instantiate(prefab);
+        Transform t = go.transform;
+        t.parent = parent.transform;
+        t.localPosition = Vector3.zero;
+        t.localRotation = Quaternion.identity;
+        t.localScale = Vector3.one;
+        go.layer = parent.layer;
+        return go;
+    }
+}
