@@ -65,15 +65,13 @@ public static class LevelScene
         win.FxCamera = Kit.Obj("FxCamera", v);
         win.Fx_Panels = Kit.Obj("Fx_Panels", v);
         Transform p1 = Part(out win.Part1, "Part1", v, true);
-        win.WinFX_PreFabs = new GameObject[] { PlayerLoop.Prefab("WinFx1"), PlayerLoop.Prefab("WinFx2"), PlayerLoop.Prefab("WinFx3") };
+        win.WinFX_PreFabs = new[] { PlayerLoop.Prefab("WinFx1"), PlayerLoop.Prefab("WinFx2"), PlayerLoop.Prefab("WinFx3") };
         win.Labels = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
-            win.Labels[i] = Off(Kit.Obj("Label" + i, p1));
+            win.Labels[i] = Off(i < 3 ? Kit.Obj("Label" + i, p1) : Ns("Label3", p1).gameObject);
             Kit.OnFinished(Tw<TweenScale>(win.Labels[i].transform, true), win, "SetWinFx");
         }
-        win.Labels[3].AddComponent<UILabel>();
-        win.Labels[3].AddComponent<NumberSet>();
         win.stamp = Off(Kit.Obj("stamp", p1));
         Kit.OnFinished(Tw<TweenScale>(win.stamp.transform, true), win, "SetWinFx");
         win.ChapNs = Ns("ChapNs", p1);
@@ -122,15 +120,12 @@ public static class LevelScene
         pb.Collider = pb.gameObject.AddComponent<BoxCollider>();
         pb.RandomTR = Tw<TweenRotation>(pb);
         pb.RandomTR.duration = 0.3f;
-        pb.RandomTR.to = new Vector3(0f, 90f, 0f);
         Kit.OnFinished(pb.RandomTR, pb, "OnRandomAnimEnd");
         pb.RestoreBlockTS = Tw<TweenScale>(pb);
         pb.RestoreBlockTS.duration = 0.3f;
-        pb.RestoreBlockTS.from = Vector3.zero;
         Kit.OnFinished(pb.RestoreBlockTS, pb, "OnRestoreBlockAnimEnd");
         pb.BlockTweenScale = Tw<TweenScale>(Kit.Obj("BlockTweenScale", pb).transform);
         pb.BlockTweenScale.duration = 0.1f;
-        pb.BlockTweenScale.to = new Vector3(1.1f, 1.1f, 1f);
         Transform b = pb.BlockTweenScale.transform;
         pb.IconSprite = Kit.Make<UISprite>("IconSprite", b);
         pb.TwinklingFrame = Kit.Make<UISprite>("TwinklingFrame", b);
@@ -140,7 +135,6 @@ public static class LevelScene
         Tw<TweenScale>(pb.WhiteBlockSprite).duration = 0.3f;
         TweenAlpha wa = Tw<TweenAlpha>(pb.WhiteBlockSprite);
         wa.duration = 0.3f;
-        wa.to = 0f;
         Kit.OnFinished(wa, pb, "OnWhiteMaskFinish");
         Off(pb.WhiteBlockSprite.gameObject);
         pb.LineTx = Kit.Make<UITexture>("LineTx", pb);
@@ -153,7 +147,6 @@ public static class LevelScene
     {
         GameObject go = PlayerLoop.Prefab(name);
         Kit.Make<UILabel>("Label", go.transform);
-        go.AddComponent<DestorySelf>().lifeTime = 1f;
         return go;
     }
 

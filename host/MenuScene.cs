@@ -13,7 +13,7 @@ public static class MenuScene
 
         MenuUI menu = Kit.Make<MenuUI>(root);
         Transform v = Vis(menu, out menu.VisibleRoot, true);
-        menu.MenuFxObj = Kit.Obj("MenuFxObj", menu);
+        menu.MenuFxObj = Off(Kit.Obj("MenuFxObj", menu));
         menu.VersionLabel = Kit.Make<UILabel>("VersionLabel", v);
         string[] btns = { "StartGame", "Exam", "TotalExam", "TwoPlayerExam", "Gallery", "Achievement", "Store", "Option" };
         menu.AnimObjArr = new GameObject[btns.Length];

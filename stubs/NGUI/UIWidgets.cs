@@ -50,13 +50,17 @@ public class UIPanel : UIRect
     }
 }
 
-/// <summary>list holds the enabled roots, in the order they were enabled.</summary>
+/// <summary>
+/// list holds the enabled roots, in the order they were enabled (roots left from an earlier run of
+/// the program in this process, destroyed without OnDisable, are dropped).
+/// </summary>
 public class UIRoot : MonoBehaviour
 {
     public static List<UIRoot> list = new List<UIRoot>();
 
     private void OnEnable()
     {
+        list.RemoveAll(r => r == null);
         list.Add(this);
     }
 
