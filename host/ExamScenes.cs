@@ -1,4 +1,7 @@
-// Scenes "NewExamLevel_NGUI" (chapter and review exam) and "NewMutiExamLevel_NGUI" (two-player exam).
+// Builds the exam scenes, each under its own UI Root, wired as Unity's inspector would:
+// "NewExamLevel_NGUI" (chapter and review exam: Exam_Controller, ExamTimer, four ExamBlock cards, ExamResult with
+// its ResultBlock rows, the girl's faces) and "NewMutiExamLevel_NGUI" (two-player exam: MutiExam_Controller, the
+// TimeBar_Ani time bar, two MutiExam_Player sides of two MutiExam_Cards each, the result panel).
 using UnityEngine;
 
 public static class ExamScenes
@@ -6,7 +9,7 @@ public static class ExamScenes
     /// <summary>Result rows the result panel holds: one per question (the largest QuizNum in exam_data).</summary>
     const int ResultRows = 20;
 
-    /// <summary>A hidden object named name under parent carrying a widget and the TweenAlpha that fades it.</summary>
+    /// <summary>An object named name under parent with a widget T and a stopped TweenAlpha (0 to 1) fading it.</summary>
     static TweenAlpha _Fade<T>(string name, Component parent, bool active = true) where T : UIWidget
     {
         T w = Kit.Make<T>(name, parent);
@@ -45,7 +48,7 @@ public static class ExamScenes
 
         TweenAlpha exam = _Fade<UIWidget>("Exam_Panel", root);
         ec.Exam_Panel = exam.gameObject;
-        ec.Ready_Label = Kit.Make<UILabel>("Ready_Label", exam).gameObject;
+        ec.Ready_Label = Kit.Obj("Ready_Label", exam);
         ec.GameBlocks = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
@@ -83,9 +86,11 @@ public static class ExamScenes
 
         TweenAlpha exam = _Fade<UIWidget>("Exam_Panel", root);
         mc.Exam_Panel = exam.gameObject;
-        // The "Level N" title fades in after each question is set; its end starts that question's time bar.
+        // TopicSet re-enables the "Question N" title each question: a second after it (past SetQuiz, 0.75 s later)
+        // its end starts that question's time bar.
         TweenAlpha topic = _Fade<UILabel>("Topic_Label", exam);
-        //topic.delay = 1f;
+        topic.delay = 1f;
+        topic.duration = 0.5f;
         Kit.OnFinished(topic, mc, "NewTimer");
         mc.Topic_Label = topic.gameObject;
         mc.Timer = Kit.Make<TimeBar_Ani>(exam);
@@ -98,11 +103,13 @@ public static class ExamScenes
         {
             MutiExam_Player mp = mc.player[p] = Kit.Make<MutiExam_Player>(exam);
             mp.Score = Kit.Make<UILabel>("Score", mp);
-            mp.label1 = _Fade<UILabel>("label1", mp);
-            mp.label2 = _Fade<UILabel>("label2", mp);
-            mp.label2.from = 1f;
-            mp.label2.to = 0f;
-            mp.Ready_Widget = _Fade<UIWidget>("Ready_Widget", mp).GetComponent<UIWidget>();
+            // "Ready" fades out as the question area fades in.
+            mp.label1 = _Fade<UIWidget>("label1", mp);
+            mp.label2 = _Fade<UIWidget>("label2", mp);
+            TweenAlpha ready = _Fade<UIWidget>("Ready_Widget", mp);
+            ready.from = 1f;
+            ready.to = 0f;
+            mp.Ready_Widget = ready.GetComponent<UIWidget>();
             mp.Exam_Widget = _Fade<UIWidget>("Exam_Widget", mp).GetComponent<UIWidget>();
             mp.Cards = new MutiExam_Cards[2];
             for (int c = 0; c < 2; c++)

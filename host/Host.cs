@@ -54,7 +54,7 @@ public static class Host
         }
         catch (Exception e)
         {
-            _Print("error: " + (e is TargetInvocationException ? e.InnerException : e));
+            _Print("error: " + (e.InnerException ?? e).Message);
         }
         return mOut.ToString();
     }
@@ -145,7 +145,7 @@ public static class Host
                 }
                 catch (TargetInvocationException e)
                 {
-                    Debug.LogError(e.InnerException.ToString());
+                    Debug.LogException(e.InnerException);
                 }
                 _Frames(1);
                 return;
@@ -187,7 +187,7 @@ public static class Host
         _Print("error: no member " + w[2] + " on " + w[1]);
     }
 
-    /// <summary>One line per active object under OBJ (or the scene): indented name, label text, sprite name.</summary>
+    /// <summary>One line per active object under OBJ (or the scene): indented name, label text, sprite name, slider value.</summary>
     static void _Show(string spec)
     {
         GameObject top = spec == null ? null : _Find(spec, out _);
@@ -203,8 +203,10 @@ public static class Host
             string line = new string(' ', 2 * d) + o.name;
             UILabel label = o.GetComponent<UILabel>();
             UISprite sprite = o.GetComponent<UISprite>();
+            UISlider slider = o.GetComponent<UISlider>();
             if (label != null) line += " \"" + label.text?.Replace("\n", "\\n") + "\"";
             if (sprite != null) line += " [" + sprite.spriteName + "]";
+            if (slider != null) line += " (" + slider.value.ToString(CultureInfo.InvariantCulture) + ")";
             _Print(line);
         }
     }

@@ -4,9 +4,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// An enabled tween advances each Update; playing enables it. Once: reaching either end sets the
-/// end value, disables the tween and calls every delegate of onFinished. Loop starts again from the
-/// beginning, PingPong turns round; neither of them finishes.
+/// An enabled tween advances each Update, after waiting delay seconds each time it becomes enabled;
+/// playing enables it. Once: reaching either end sets the end value, disables the tween and calls
+/// every delegate of onFinished. Loop starts again from the beginning, PingPong turns round; neither
+/// of them finishes.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
@@ -14,10 +15,12 @@ public abstract class UITweener : MonoBehaviour
 
     public Style style = Style.Once;
     public float duration = 1f;
+    public float delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private float mFactor;
     private float mDir = 1f;
+    private float mWait;
 
     /// <summary>0 = from, 1 = to; setting it samples the target.</summary>
     public float tweenFactor
@@ -32,8 +35,18 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor);
 
+    protected void OnEnable()
+    {
+        mWait = delay;
+    }
+
     protected void Update()
     {
+        if (mWait > 1e-4f)
+        {
+            mWait -= Time.unscaledDeltaTime;
+            return;
+        }
         mFactor += (duration > 0f ? Time.unscaledDeltaTime / duration : 1f) * mDir;
         if (style == Style.Loop && (mFactor > 1f || mFactor < 0f))
         {

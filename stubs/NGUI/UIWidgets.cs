@@ -35,7 +35,7 @@ public class UILabel : UIWidget
 
 public class UITexture : UIWidget
 {
-    public Texture2D mainTexture;
+    public Texture mainTexture;
 }
 
 public class UIPanel : UIRect
