@@ -139,6 +139,12 @@ public static class Host
                 if (ps.Length < n || ps.Skip(n).Any(p => !p.HasDefaultValue)) continue;
                 object[] args = ps.Select((p, i) => i < n ? _Convert(w[3 + i], p.ParameterType) : p.DefaultValue).ToArray();
                 if (args.Contains(Bad)) continue;
+                GameObject shut = args.Prepend(go).Select(a => a as GameObject ?? (a as Component)?.gameObject).FirstOrDefault(_Untappable);
+                if (shut != null)
+                {
+                    _Print("error: " + shut.name + " takes no tap now");
+                    return;
+                }
                 try
                 {
                     m.Invoke(c, args);
@@ -152,6 +158,17 @@ public static class Host
             }
         }
         _Print("error: no method " + w[2] + "(" + n + " args) on " + w[1]);
+    }
+
+    /// <summary>A tap doesn't reach an object whose nearest collider (itself or a parent's) is off.</summary>
+    static bool _Untappable(GameObject go)
+    {
+        for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
+        {
+            BoxCollider box = t.GetComponent<BoxCollider>();
+            if (box != null) return !box.enabled;
+        }
+        return false;
     }
 
     /// <summary>set OBJ MEMBER VALUE: a field or property of one of the object's components.</summary>

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's EventDelegate: a call to a callback added in code, or to a method (no
-// arguments, public or private) of a target wired in the inspector.
+// Stand-in for NGUI's EventDelegate: a call to a callback added in code, or to a method (public or
+// private, with no argument or the one object parameter set in the inspector) of a target wired there.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,6 +12,7 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
+    [SerializeField] UnityEngine.Object mParameter;
     [NonSerialized] Callback mCallback;
 
     public EventDelegate()
@@ -23,10 +24,11 @@ public class EventDelegate
         mCallback = callback;
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName)
+    public EventDelegate(MonoBehaviour target, string methodName, UnityEngine.Object parameter = null)
     {
         mTarget = target;
         mMethodName = methodName;
+        mParameter = parameter;
     }
 
     /// <summary>The callback, or else the target's method (a destroyed target is not called).</summary>
@@ -38,9 +40,8 @@ public class EventDelegate
         }
         else if (mTarget != null)
         {
-            MethodInfo m = mTarget.GetType().GetMethod(mMethodName,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            ((Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, m))();
+            MethodInfo m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            m.Invoke(mTarget, m.GetParameters().Length == 0 ? null : new object[] { mParameter });
         }
     }
 
