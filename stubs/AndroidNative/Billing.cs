@@ -49,7 +49,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
     public static AndroidInAppPurchaseManager Client { get { return Instance; } }
 
-    public AndroidInventory Inventory { get; private set; } = new AndroidInventory();
+    public AndroidInventory Inventory { get; } = new AndroidInventory();
 
     private readonly List<string> mProducts = new List<string>();
 

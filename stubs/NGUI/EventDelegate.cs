@@ -15,10 +15,6 @@ public class EventDelegate
     [SerializeField] UnityEngine.Object mParameter;
     [NonSerialized] Callback mCallback;
 
-    public EventDelegate()
-    {
-    }
-
     public EventDelegate(Callback callback)
     {
         mCallback = callback;
@@ -58,14 +54,6 @@ public class EventDelegate
         return _Target == o._Target && _Name == o._Name;
     }
 
-    public static void Execute(List<EventDelegate> list)
-    {
-        foreach (EventDelegate d in new List<EventDelegate>(list))
-        {
-            d.Execute();
-        }
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         EventDelegate d = new EventDelegate(callback);
@@ -89,12 +77,5 @@ public class EventDelegate
     public static bool Remove(List<EventDelegate> list, Callback callback)
     {
         return list.RemoveAll(new EventDelegate(callback)._Same) > 0;
-    }
-
-    /// <summary>The list then holds only callback.</summary>
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        list.Add(new EventDelegate(callback));
     }
 }

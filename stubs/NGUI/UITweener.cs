@@ -5,15 +5,11 @@ using UnityEngine;
 
 /// <summary>
 /// An enabled tween advances each Update, after waiting delay seconds each time it becomes enabled;
-/// playing enables it. Once: reaching either end sets the end value, disables the tween and calls
-/// every delegate of onFinished. Loop starts again from the beginning, PingPong turns round; neither
-/// of them finishes.
+/// playing enables it. Reaching either end sets the end value, disables the tween and calls every
+/// delegate of onFinished.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-
-    public Style style = Style.Once;
     public float duration = 1f;
     public float delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -21,17 +17,6 @@ public abstract class UITweener : MonoBehaviour
     private float mFactor;
     private float mDir = 1f;
     private float mWait;
-
-    /// <summary>0 = from, 1 = to; setting it samples the target.</summary>
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set
-        {
-            mFactor = Mathf.Clamp01(value);
-            OnUpdate(mFactor);
-        }
-    }
 
     protected abstract void OnUpdate(float factor);
 
@@ -48,16 +33,7 @@ public abstract class UITweener : MonoBehaviour
             return;
         }
         mFactor += (duration > 0f ? Time.unscaledDeltaTime / duration : 1f) * mDir;
-        if (style == Style.Loop && (mFactor > 1f || mFactor < 0f))
-        {
-            mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
-        {
-            mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
-            mDir = -mDir;
-        }
-        if (style != Style.Once || (mFactor > 0f && mFactor < 1f))
+        if (mFactor > 0f && mFactor < 1f)
         {
             OnUpdate(mFactor);
             return;
@@ -97,7 +73,8 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Back to the start of the current direction (from when forward), target set.</summary>
     public void ResetToBeginning()
     {
-        tweenFactor = mDir > 0f ? 0f : 1f;
+        mFactor = mDir > 0f ? 0f : 1f;
+        OnUpdate(mFactor);
     }
 
     public void AddOnFinished(EventDelegate.Callback callback)
@@ -111,29 +88,14 @@ public class TweenAlpha : UITweener
 {
     public float from = 1f;
     public float to = 1f;
-    private float mValue = 1f;
-
-    public float value
-    {
-        get
-        {
-            UIRect r = GetComponent<UIRect>();
-            return r != null ? r.alpha : mValue;
-        }
-        set
-        {
-            mValue = value;
-            UIRect r = GetComponent<UIRect>();
-            if (r != null)
-            {
-                r.alpha = value;
-            }
-        }
-    }
 
     protected override void OnUpdate(float factor)
     {
-        value = Mathf.Lerp(from, to, factor);
+        UIRect r = GetComponent<UIRect>();
+        if (r != null)
+        {
+            r.alpha = Mathf.Lerp(from, to, factor);
+        }
     }
 }
 
@@ -142,29 +104,14 @@ public class TweenColor : UITweener
 {
     public Color from = Color.white;
     public Color to = Color.white;
-    private Color mValue = Color.white;
-
-    public Color value
-    {
-        get
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            return w != null ? w.color : mValue;
-        }
-        set
-        {
-            mValue = value;
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null)
-            {
-                w.color = value;
-            }
-        }
-    }
 
     protected override void OnUpdate(float factor)
     {
-        value = Color.Lerp(from, to, factor);
+        UIWidget w = GetComponent<UIWidget>();
+        if (w != null)
+        {
+            w.color = Color.Lerp(from, to, factor);
+        }
     }
 }
 
@@ -173,15 +120,9 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
 
-    public Vector3 value
-    {
-        get { return transform.localScale; }
-        set { transform.localScale = value; }
-    }
-
     protected override void OnUpdate(float factor)
     {
-        value = Vector3.Lerp(from, to, factor);
+        transform.localScale = Vector3.Lerp(from, to, factor);
     }
 }
 
@@ -190,15 +131,9 @@ public class TweenPosition : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Vector3 value
-    {
-        get { return transform.localPosition; }
-        set { transform.localPosition = value; }
-    }
-
     protected override void OnUpdate(float factor)
     {
-        value = Vector3.Lerp(from, to, factor);
+        transform.localPosition = Vector3.Lerp(from, to, factor);
     }
 }
 
@@ -208,14 +143,8 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Vector3 value
-    {
-        get { return transform.localEulerAngles; }
-        set { transform.localEulerAngles = value; }
-    }
-
     protected override void OnUpdate(float factor)
     {
-        value = Vector3.Lerp(from, to, factor);
+        transform.localEulerAngles = Vector3.Lerp(from, to, factor);
     }
 }

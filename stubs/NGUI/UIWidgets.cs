@@ -13,8 +13,6 @@ public class UIWidget : UIRect
 {
     public Color color = Color.white;
     public int depth;
-    public int width = 100;
-    public int height = 100;
 
     public override float alpha
     {
@@ -40,7 +38,6 @@ public class UITexture : UIWidget
 
 public class UIPanel : UIRect
 {
-    public int depth;
     [SerializeField] float mAlpha = 1f;
 
     public override float alpha
@@ -88,10 +85,6 @@ public class UIScrollView : MonoBehaviour
 /// <summary>Lays its active children out in cells; enabling it lays them out on the next Update.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
 
@@ -111,11 +104,7 @@ public class UIGrid : MonoBehaviour
             {
                 continue;
             }
-            int line = maxPerLine > 0 ? i / maxPerLine : 0;
-            int cell = maxPerLine > 0 ? i % maxPerLine : i;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cell * cellWidth, -line * cellHeight, 0f)
-                : new Vector3(line * cellWidth, -cell * cellHeight, 0f);
+            t.localPosition = new Vector3(i * cellWidth, 0f, 0f);
             i++;
         }
     }
@@ -138,15 +127,6 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
-    public bool isEnabled
-    {
-        get { return enabled; }
-        set
-        {
-            enabled = value;
-            state = value ? State.Normal : State.Disabled;
-        }
-    }
 }
 
 public static class NGUITools

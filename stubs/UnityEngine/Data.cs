@@ -62,8 +62,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { _Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { _Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { _Set(key, 's', value ?? ""); }
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			string v = _Get(key, 'i');
@@ -76,16 +74,6 @@ namespace UnityEngine
 		}
 		public static string GetString(string key, string defaultValue = "") { return _Get(key, 's') ?? defaultValue; }
 		public static bool HasKey(string key) { return _Data().ContainsKey(key); }
-		public static void DeleteKey(string key)
-		{
-			_Data().Remove(key);
-			Save();
-		}
-		public static void DeleteAll()
-		{
-			_Data().Clear();
-			Save();
-		}
 		public static void Save()
 		{
 			StringBuilder b = new StringBuilder();
@@ -107,19 +95,15 @@ namespace UnityEngine
 			return b.ToString();
 		}
 
-		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-		public static object FromJson(string json, Type type)
+		public static T FromJson<T>(string json)
 		{
-			if (string.IsNullOrEmpty(json)) return null;
+			if (string.IsNullOrEmpty(json)) return default(T);
+			Type type = typeof(T);
 			if (type.IsPrimitive || type == typeof(string) || type.IsArray || typeof(IList).IsAssignableFrom(type))
 				throw new ArgumentException("JSON must represent an object type.");
 			object o = PlayerLoop.Create(type);
 			_Fill(_Parse(json), o);
-			return o;
-		}
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			if (!string.IsNullOrEmpty(json)) _Fill(_Parse(json), objectToOverwrite);
+			return (T)o;
 		}
 
 		static JsonElement _Parse(string json)

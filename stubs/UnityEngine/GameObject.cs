@@ -15,16 +15,13 @@ namespace UnityEngine
 		Transform mTransform;
 
 		public int layer;
-		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			mName = name;
 			PlayerLoop.sObjects.Add(this);
 			mTransform = new Transform();
 			PlayerLoop.Attach(this, mTransform);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return mTransform; } }
@@ -42,12 +39,10 @@ namespace UnityEngine
 			mActive = value;
 			PlayerLoop.Sync(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			Component c = (Component)Activator.CreateInstance(type, true);
+			T c = (T)Activator.CreateInstance(typeof(T), true);
 			PlayerLoop.Attach(this, c);
 			PlayerLoop.Sync(this, c);
 			return c;
@@ -59,46 +54,13 @@ namespace UnityEngine
 			foreach (Component c in mComps) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in mComps) if (c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return _Collect<T>(false, true, false).ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			List<T> l = _Collect<T>(true, includeInactive, true);
 			return l.Count > 0 ? l[0] : default(T);
 		}
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> l = new List<Component>();
-			_Walk(type, true, includeInactive, true, l);
-			return l.Count > 0 ? l[0] : null;
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _Collect<T>(true, includeInactive, false).ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-		{
-			result.Clear();
-			result.AddRange(_Collect<T>(true, includeInactive, false));
-		}
-		public T GetComponentInParent<T>(bool includeInactive = false)
-		{
-			for (Transform t = transform; t != null; t = t.mParent)
-			{
-				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> r = new List<T>();
-			for (Transform t = transform; t != null; t = t.mParent)
-				if (includeInactive || t.gameObject.activeInHierarchy) r.AddRange(t.gameObject.GetComponents<T>());
-			return r.ToArray();
-		}
 
 		List<T> _Collect<T>(bool deep, bool inactive, bool first)
 		{
@@ -123,18 +85,11 @@ namespace UnityEngine
 			return false;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!PlayerLoop.Send(this, methodName, value, false) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!PlayerLoop.Send(this, methodName, parameter, true) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public static GameObject Find(string name)
 		{
@@ -152,12 +107,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in PlayerLoop.sObjects)
-				if (!go.mDead && !go.IsPrefab && go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -166,29 +115,10 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return mGameObject; } }
 		public Transform transform { get { return mGameObject?.transform; } }
-		public override string name { get { return mGameObject?.name; } set { mGameObject.name = value; } }
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-		public bool CompareTag(string t) { return mGameObject.tag == t; }
+		public override string name { get { return mGameObject?.name; } }
 
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type t, bool includeInactive = false) { return mGameObject.GetComponentInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { mGameObject.GetComponentsInChildren(includeInactive, result); }
-		public T GetComponentInParent<T>(bool includeInactive = false) { return mGameObject.GetComponentInParent<T>(includeInactive); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return mGameObject.GetComponentsInParent<T>(includeInactive); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			mGameObject.SendMessage(methodName, value, options);
-		}
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			mGameObject.BroadcastMessage(methodName, parameter, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -205,15 +135,11 @@ namespace UnityEngine
 				if (mGameObject != null) PlayerLoop.Sync(mGameObject, this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return mEnabled && mGameObject != null && mGameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool mAwoken, mOn, mStarted;
-
-		public bool useGUILayout { get; set; }
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCo(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -231,12 +157,9 @@ namespace UnityEngine
 			return PlayerLoop.StartCo(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) { PlayerLoop.StopCo(this, c => c.mName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCo(this, c => c.mRoot == routine); }
-		public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCo(this, c => c == routine); }
 		public void StopAllCoroutines() { PlayerLoop.StopCo(this, c => true); }
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
 			if (PlayerLoop.FindMethod(GetType(), methodName, null, false) == null)
 			{
@@ -245,12 +168,9 @@ namespace UnityEngine
 			}
 			PlayerLoop.sInvokes.Add(new PlayerLoop.Pending
 			{
-				Obj = this, Name = methodName, Due = PlayerLoop.sTime + time, Rate = repeatRate, Frame = Time.frameCount
+				Obj = this, Name = methodName, Due = PlayerLoop.sTime + time, Frame = Time.frameCount
 			});
 		}
-		public void CancelInvoke() { PlayerLoop.CancelInv(this, null); }
-		public void CancelInvoke(string methodName) { PlayerLoop.CancelInv(this, methodName); }
-		public bool IsInvoking() { return PlayerLoop.sInvokes.Exists(p => ReferenceEquals(p.Obj, this)); }
-		public bool IsInvoking(string methodName) { return PlayerLoop.sInvokes.Exists(p => ReferenceEquals(p.Obj, this) && p.Name == methodName); }
+		public void CancelInvoke() { PlayerLoop.CancelInv(this); }
 	}
 }

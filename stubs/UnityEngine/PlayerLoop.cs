@@ -12,7 +12,7 @@ namespace UnityEngine
 	public static class PlayerLoop
 	{
 		internal const double Step = 1.0 / 30, Eps = 1e-5;
-		internal sealed class Pending { public Object Obj; public string Name; public double Due; public float Rate; public int Frame; public bool Dead; }
+		internal sealed class Pending { public Object Obj; public string Name; public double Due; public int Frame; public bool Dead; }
 
 		internal static readonly List<GameObject> sObjects = new List<GameObject>();
 		internal static readonly List<Component> sComps = new List<Component>();
@@ -22,13 +22,12 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> sMethods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<Type, List<FieldInfo>> sFields = new Dictionary<Type, List<FieldInfo>>();
 		internal static double sTime, sReal;
-		internal static float sDelta = (float)Step, sTimeScale = 1f;
+		internal static float sTimeScale = 1f;
 		internal static int sFrame, sHold;
 		internal static bool sQuit;
 		internal static Scene sActive;
 		internal static HashSet<KeyCode> sKeys = new HashSet<KeyCode>(), sPressed = new HashSet<KeyCode>();
 		static int sNextScene = -1;
-		static LoadSceneMode sNextMode;
 		static string sResRoot;
 
 		public static void AddScene(string name, Action build) { sScenes.Add(new KeyValuePair<string, Action>(name, build)); }
@@ -41,7 +40,7 @@ namespace UnityEngine
 				foreach (Component c in g.mComps) c.mDead = true;
 			}
 			sObjects.Clear(); sComps.Clear(); sInvokes.Clear(); sDestroys.Clear(); sCos.Clear(); sScenes.Clear();
-			sTime = sReal = 0; sDelta = (float)Step; sTimeScale = 1f; sFrame = sHold = 0; sQuit = false;
+			sTime = sReal = 0; sTimeScale = 1f; sFrame = sHold = 0; sQuit = false;
 			sNextScene = -1; sActive = default(Scene); sKeys.Clear(); sPressed.Clear();
 			SceneManager.Clear();
 			PlayerPrefs.sData = null;
@@ -49,13 +48,12 @@ namespace UnityEngine
 			Random.InitState(Environment.TickCount);
 		}
 
-		public static void Start(int index = 0) { _Load(index, LoadSceneMode.Single); }
+		public static void Start(int index = 0) { _Load(index); }
 
 		public static bool Frame()
 		{
 			sFrame++;
 			sReal += Step;
-			sDelta = (float)(Step * sTimeScale);
 			sTime += Step * sTimeScale;
 			HashSet<KeyCode> k = sKeys; sKeys = sPressed; sPressed = k; sPressed.Clear();
 			for (int i = 0; i < sComps.Count; i++)
@@ -81,7 +79,7 @@ namespace UnityEngine
 			{
 				int i = sNextScene;
 				sNextScene = -1;
-				_Load(i, sNextMode);
+				_Load(i);
 			}
 			sKeys.Clear();
 			sComps.RemoveAll(c => c.mDead);
@@ -115,7 +113,7 @@ namespace UnityEngine
 		}
 
 		// ---- scenes
-		internal static void RequestScene(int index, string name, LoadSceneMode mode)
+		internal static void RequestScene(int index, string name)
 		{
 			if (name != null) index = sScenes.FindIndex(s => s.Key == name);
 			if (index < 0 || index >= sScenes.Count)
@@ -126,21 +124,18 @@ namespace UnityEngine
 				return;
 			}
 			sNextScene = index;
-			sNextMode = mode;
 		}
-		internal static int SceneCount { get { return sScenes.Count; } }
 
-		static void _Load(int index, LoadSceneMode mode)
+		static void _Load(int index)
 		{
-			if (mode == LoadSceneMode.Single)
-				foreach (GameObject g in sObjects.ToArray())
-					if (!g.mDead && g.transform.mParent == null && !g.mKeep && !g.mPrefab) DestroyNow(g);
-			sActive = new Scene(sScenes[index].Key, index);
+			foreach (GameObject g in sObjects.ToArray())
+				if (!g.mDead && g.transform.mParent == null && !g.mKeep && !g.mPrefab) DestroyNow(g);
+			sActive = new Scene(sScenes[index].Key);
 			sHold++;
 			try { sScenes[index].Value(); }
 			finally { sHold--; }
 			foreach (Component c in sComps.ToArray()) _SyncOne(c);
-			SceneManager.Fire(sActive, mode);
+			SceneManager.Fire(sActive, LoadSceneMode.Single);
 		}
 
 		// ---- messages
@@ -266,7 +261,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { mOwner = b, mName = name, mRoot = e };
+			Coroutine co = new Coroutine { mOwner = b, mName = name };
 			co.mStack.Push(e);
 			sCos.Add(co);
 			_Step(co);
@@ -317,10 +312,6 @@ namespace UnityEngine
 						co.mKind = 1;
 						co.mDue = sTime + w.mSeconds;
 						break;
-					case WaitForSecondsRealtime w:
-						co.mKind = 2;
-						co.mDue = sReal + w.mSeconds;
-						break;
 					case WaitForEndOfFrame _:
 						co.mKind = 3;
 						break;
@@ -342,7 +333,6 @@ namespace UnityEngine
 				bool due = endOfFrame ? co.mKind == 3
 					: co.mKind != 3 && co.mFrame < sFrame && (co.mKind == 0
 						|| co.mKind == 1 && sTime + Eps >= co.mDue
-						|| co.mKind == 2 && sReal + Eps >= co.mDue
 						|| co.mKind == 4 && co.mWait.mDone);
 				if (due) _Step(co);
 			}
@@ -357,16 +347,15 @@ namespace UnityEngine
 			{
 				if (p.Dead) continue;
 				if (p.Obj.mDead) { p.Dead = true; continue; }
-				if (p.Rate > 0) p.Due += p.Rate;
-				else p.Dead = true;
+				p.Dead = true;
 				_Run(p.Obj, FindMethod(p.Obj.GetType(), p.Name, null, false), null);
 			}
 			sInvokes.RemoveAll(p => p.Dead || p.Obj.mDead);
 		}
 
-		internal static void CancelInv(MonoBehaviour b, string name)
+		internal static void CancelInv(MonoBehaviour b)
 		{
-			foreach (Pending p in sInvokes) if (ReferenceEquals(p.Obj, b) && (name == null || p.Name == name)) p.Dead = true;
+			foreach (Pending p in sInvokes) if (ReferenceEquals(p.Obj, b)) p.Dead = true;
 			sInvokes.RemoveAll(p => p.Dead);
 		}
 
@@ -412,7 +401,7 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos = null, Quaternion? rot = null)
+		internal static Object Clone(Object original)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -428,25 +417,15 @@ namespace UnityEngine
 			}
 			finally { sHold--; }
 			Transform rt = root.transform;
-			if (pos != null)
-			{
-				rt.localPosition = pos.Value;
-				rt.localRotation = rot.Value;
-				worldStays = true;
-			}
-			else if (parent == null || worldStays)
-			{
-				rt.localPosition = src.transform.position;
-				rt.localRotation = src.transform.rotation;
-			}
-			if (parent != null) rt.SetParent(parent, worldStays);
-			else Sync(root);
+			rt.localPosition = src.transform.position;
+			rt.localRotation = src.transform.rotation;
+			Sync(root);
 			return (Object)map[original];
 		}
 
 		static GameObject _CloneGo(GameObject src, List<Component> pairs, Dictionary<object, object> map)
 		{
-			GameObject go = new GameObject(src.mName) { mActive = src.mActive, layer = src.layer, tag = src.tag };
+			GameObject go = new GameObject(src.mName) { mActive = src.mActive, layer = src.layer };
 			map[src] = go;
 			foreach (Component c in src.mComps)
 			{

@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: Time, Debug, Input, Application, Screen, yield instructions and the enums the scripts use.
+// Stands in for Unity's engine: Time, Debug, Input, Application, yield instructions and the enums the scripts use.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,29 +10,18 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get { return (float)PlayerLoop.sTime; } }
-		public static float deltaTime { get { return PlayerLoop.sDelta; } }
 		public static float unscaledDeltaTime { get { return (float)PlayerLoop.Step; } }
-		public static float smoothDeltaTime { get { return PlayerLoop.sDelta; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get { return PlayerLoop.sTimeScale; } set { PlayerLoop.sTimeScale = Math.Max(0f, value); } }
 		public static float realtimeSinceStartup { get { return (float)PlayerLoop.sReal; } }
-		public static float unscaledTime { get { return (float)PlayerLoop.sReal; } }
 		public static int frameCount { get { return PlayerLoop.sFrame; } }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		static string _S(object m) { return m == null ? "Null" : m.ToString(); }
 		public static void Log(object message) { Console.Out.WriteLine(_S(message)); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + _S(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Console.Out.WriteLine("[Error] " + _S(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception e)
 		{
 			string at = "";
@@ -40,9 +29,6 @@ namespace UnityEngine
 				if ((at = " " + l.Trim()).Length > 1 && !l.Contains(" System.")) break;
 			LogError(e.GetType().Name + ": " + e.Message + at);
 		}
-		public static void LogException(Exception e, Object context) { LogException(e); }
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + _S(message)); }
 	}
 
 	public enum KeyCode
@@ -58,23 +44,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKeyDown(KeyCode key) { return PlayerLoop.sKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return PlayerLoop.sKeys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return PlayerLoop.sKeys.Contains(key); }
 		public static bool anyKeyDown { get { return PlayerLoop.sKeys.Count > 0; } }
-		public static bool anyKey { get { return PlayerLoop.sKeys.Count > 0; } }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled { get; set; }
-	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
 	}
 
 	public enum SystemLanguage
@@ -90,22 +61,9 @@ namespace UnityEngine
 	{
 		static string sData = Path.Combine(Path.GetTempPath(), "unity-standin");
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string persistentDataPath { get { return sData; } set { sData = value; } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string productName { get; set; } = "Game";
-		public static string companyName { get; set; } = "";
-		public static string identifier { get; set; } = "com.company.game";
-		public static string version { get; set; } = "1.0";
-		public static string unityVersion { get { return "2017.4"; } }
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
+		public static string productName { get; } = "Game";
 		public static void Quit() { PlayerLoop.sQuit = true; }
-		public static void Quit(int exitCode) { Quit(); }
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		public static SystemLanguage systemLanguage
 		{
@@ -125,63 +83,22 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Screen
-	{
-		public static int width { get; set; } = 720;
-		public static int height { get; set; } = 1280;
-		public static float dpi { get { return 320f; } }
-		public static int sleepTimeout { get; set; }
-	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float mSeconds;
 		public WaitForSeconds(float seconds) { mSeconds = seconds; }
 	}
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float mSeconds;
-		public WaitForSecondsRealtime(float time) { mSeconds = time; }
-	}
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> mPredicate;
-		public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
-		public override bool keepWaiting { get { return !mPredicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> mPredicate;
-		public WaitWhile(Func<bool> predicate) { mPredicate = predicate; }
-		public override bool keepWaiting { get { return mPredicate(); } }
-	}
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public bool allowSceneActivation { get; set; } = true;
-	}
+	public class AsyncOperation : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour mOwner;
 		internal string mName;
-		internal IEnumerator mRoot;
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
-		internal int mKind, mFrame;	// kind: 0 next frame, 1 scaled time, 2 real time, 3 end of frame, 4 another coroutine
+		internal int mKind, mFrame;	// kind: 0 next frame, 1 scaled time, 3 end of frame, 4 another coroutine
 		internal double mDue;
 		internal Coroutine mWait;
 		internal bool mDone;

@@ -9,24 +9,16 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		readonly string mName;
-		readonly int mIndex;
-		internal Scene(string name, int index) { mName = name; mIndex = index + 1; }
+		internal Scene(string name) { mName = name; }
 		public string name { get { return mName; } }
-		public int buildIndex { get { return mIndex - 1; } }
-		public bool isLoaded { get { return mName != null; } }
-		public bool IsValid() { return mName != null; }
-		public override string ToString() { return mName; }
 	}
 
 	public static class SceneManager
 	{
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCountInBuildSettings { get { return PlayerLoop.SceneCount; } }
 		public static Scene GetActiveScene() { return PlayerLoop.sActive; }
-		public static void LoadScene(int sceneBuildIndex) { PlayerLoop.RequestScene(sceneBuildIndex, null, LoadSceneMode.Single); }
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { PlayerLoop.RequestScene(sceneBuildIndex, null, mode); }
-		public static void LoadScene(string sceneName) { PlayerLoop.RequestScene(-1, sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { PlayerLoop.RequestScene(-1, sceneName, mode); }
+		public static void LoadScene(int sceneBuildIndex) { PlayerLoop.RequestScene(sceneBuildIndex, null); }
+		public static void LoadScene(string sceneName) { PlayerLoop.RequestScene(-1, sceneName); }
 		internal static void Clear() { sceneLoaded = null; }
 		internal static void Fire(Scene scene, LoadSceneMode mode)
 		{
