@@ -598,7 +598,7 @@ public class LevelBlockUI : BaseUI
 			}
 			mLink3Count += 3;
 		}
-		else if (mMoveDir != 0)
+		else if (mLvData.IsMove != 0)
 		{
 			plMgr.Add(this, delegate
 			{
