@@ -26,9 +26,9 @@ static class Kit
         return Make<T>(typeof(T).Name, parent);
     }
 
-    /// <summary>A tween's onFinished wired in the inspector to target.method(parameter).</summary>
-    public static void OnFinished(UITweener tween, MonoBehaviour target, string method, Object parameter = null)
+    /// <summary>A tween's onFinished wired in the inspector to target.method.</summary>
+    public static void OnFinished(UITweener tween, MonoBehaviour target, string method)
     {
-        EventDelegate.Add(tween.onFinished, new EventDelegate(target, method, parameter));
+        EventDelegate.Add(tween.onFinished, new EventDelegate(target, method));
     }
 }

@@ -42,7 +42,7 @@ public static class LevelScene
         st.DiamondPlusFxPrefab = _LabelFx("DiamondPlusFx");
         st.TipPlusFxPrefab = _LabelFx("TipPlusFx");
 
-        _Win(root, st);
+        _Win(root);
         LevelLoseUI lose = Kit.Make<LevelLoseUI>(root);
         Vis(lose, out lose.VisibleRoot);
         LevelPauseUI pause = Kit.Make<LevelPauseUI>(root);
@@ -58,7 +58,7 @@ public static class LevelScene
         Vis(quit, out quit.VisibleRoot);
     }
 
-    static void _Win(UIRoot root, LevelStatusUI st)
+    static void _Win(UIRoot root)
     {
         LevelWinUI win = Kit.Make<LevelWinUI>(root);
         Transform v = Vis(win, out win.VisibleRoot);
@@ -86,8 +86,8 @@ public static class LevelScene
         win.TreasureLight = Kit.Obj("TreasureLight", p2);
         win.Gold_PreFab = PlayerLoop.Prefab("Gold");
         win.Tip_PreFab = PlayerLoop.Prefab("Tip");
-        win.TreasureGoldFxPrefab = _FlyFx("TreasureGoldFx", st, "Plus_Gold");
-        win.TreasureHintFxPrefab = _FlyFx("TreasureHintFx", st, "Plus_Tip");
+        win.TreasureGoldFxPrefab = PlayerLoop.Prefab("TreasureGoldFx");
+        win.TreasureHintFxPrefab = PlayerLoop.Prefab("TreasureHintFx");
 
         Transform p3 = Part(out win.Part3_NormalMode, "Part3_NormalMode", v, false);
         win.HiraWordSprite = Kit.Make<UISprite>("HiraWordSprite", p3);
@@ -143,15 +143,6 @@ public static class LevelScene
     }
 
     // A "+N" effect that LevelStatusUI writes into through GetComponentInChildren<UILabel>.
-    // A treasure's reward flying to the status bar, where its tween's end calls method(itself).
-    static GameObject _FlyFx(string name, LevelStatusUI st, string method)
-    {
-        GameObject go = PlayerLoop.Prefab(name);
-        Kit.OnFinished(Tw<TweenPosition>(go.transform, true), st, method, go);
-        go.AddComponent<DestorySelf>().lifeTime = 2f;
-        return go;
-    }
-
     static GameObject _LabelFx(string name)
     {
         GameObject go = PlayerLoop.Prefab(name);

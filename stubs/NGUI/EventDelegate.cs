@@ -1,5 +1,5 @@
-// Stand-in for NGUI's EventDelegate: a call to a callback added in code, or to a method (public or
-// private, with no argument or the one object parameter set in the inspector) of a target wired there.
+// Stand-in for NGUI's EventDelegate: a call to a callback added in code, or to a method (no
+// arguments, public or private) of a target wired in the inspector.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,7 +12,6 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    [SerializeField] UnityEngine.Object mParameter;
     [NonSerialized] Callback mCallback;
 
     public EventDelegate(Callback callback)
@@ -20,11 +19,10 @@ public class EventDelegate
         mCallback = callback;
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName, UnityEngine.Object parameter = null)
+    public EventDelegate(MonoBehaviour target, string methodName)
     {
         mTarget = target;
         mMethodName = methodName;
-        mParameter = parameter;
     }
 
     /// <summary>The callback, or else the target's method (a destroyed target is not called).</summary>
@@ -36,8 +34,9 @@ public class EventDelegate
         }
         else if (mTarget != null)
         {
-            MethodInfo m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            m.Invoke(mTarget, m.GetParameters().Length == 0 ? null : new object[] { mParameter });
+            MethodInfo m = mTarget.GetType().GetMethod(mMethodName,
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            ((Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, m))();
         }
     }
 
