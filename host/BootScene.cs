@@ -39,11 +39,11 @@ public static class BootScene
         }
 
         LoadingUI loading = PlayerLoop.Prefab("LoadingUI").AddComponent<LoadingUI>();
-        loading.VisibleRoot = _Off(Kit.Obj("VisibleRoot", loading));
+        Kit.Vis(loading, out loading.VisibleRoot);
         res.LoadingUiPrefab = loading.gameObject;
 
         AchievementReachUI reach = PlayerLoop.Prefab("AchievementReachUI").AddComponent<AchievementReachUI>();
-        reach.TextLabel = Kit.Make<UILabel>("TextLabel", _Vis(reach, out reach.VisibleRoot));
+        reach.TextLabel = Kit.Make<UILabel>("TextLabel", Kit.Vis(reach, out reach.VisibleRoot, true));
         reach.AutoCloseTime = 2f;
         res.AchievementReachUiPrefab = reach.gameObject;
 
@@ -56,7 +56,7 @@ public static class BootScene
     static GameObject _Store()
     {
         StoreUI ui = PlayerLoop.Prefab("StoreUI").AddComponent<StoreUI>();
-        Transform v = _Vis(ui, out ui.VisibleRoot);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
         ui.DiamondLabel = Kit.Make<UILabel>("DiamondLabel", v);
         ui.TipLabel = Kit.Make<UILabel>("TipLabel", v);
         ui.SV = Kit.Make<UIScrollView>("SV", v);
@@ -66,9 +66,7 @@ public static class BootScene
         item.BackLabel = Kit.Make<UILabel>("BackLabel", item);
         item.BuyBtn = Kit.Make<UIButton>("BuyBtn", item);
         ui.GoldPlusPos = Kit.Obj("GoldPlusPos", v);
-        GoldPlus gp = PlayerLoop.Prefab("GoldPlus").AddComponent<GoldPlus>();
-        gp.Label01 = Kit.Make<UILabel>("Label01", gp);
-        ui.GoldPlusPrefab = gp.gameObject;
+        ui.GoldPlusPrefab = Kit.GoldPlusPrefab();
         GameObject p = item.gameObject;
         ui.ItemPrefabArr = new[] { p, p, p, p };
         return ui.gameObject;
@@ -78,7 +76,7 @@ public static class BootScene
     static GameObject _MsgBox()
     {
         MsgBoxUI ui = PlayerLoop.Prefab("MsgBoxUI").AddComponent<MsgBoxUI>();
-        Transform v = _Vis(ui, out ui.VisibleRoot);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
         ui.TextLabel = Kit.Make<UILabel>("TextLabel", v);
         ui.PageLabel = Kit.Make<UILabel>("PageLabel", v);
         ui.OkBtn = Kit.Obj("OkBtn", v);
@@ -104,23 +102,5 @@ public static class BootScene
     static AudioClip _Clip(string name)
     {
         return new AudioClip { name = name };
-    }
-
-    // A screen's hidden VisibleRoot, faded in and out by its TweenAlpha (still until played).
-    static Transform _Vis(Component ui, out GameObject visibleRoot)
-    {
-        visibleRoot = _Off(Kit.Obj("VisibleRoot", ui));
-        TweenAlpha ta = visibleRoot.AddComponent<TweenAlpha>();
-        visibleRoot.AddComponent<UIPanel>();
-        ta.from = 0f;
-        ta.duration = 0.3f;
-        ta.enabled = false;
-        return visibleRoot.transform;
-    }
-
-    static GameObject _Off(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
     }
 }

@@ -14,10 +14,9 @@ public static class ExamScenes
     {
         T w = Kit.Make<T>(name, parent);
         w.gameObject.SetActive(active);
-        TweenAlpha ta = w.gameObject.AddComponent<TweenAlpha>();
+        TweenAlpha ta = Kit.Tw<TweenAlpha>(w);
         ta.from = 0f;
         ta.to = 1f;
-        ta.enabled = false;
         return ta;
     }
 

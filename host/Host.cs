@@ -90,7 +90,7 @@ public static class Host
         Match m = Regex.Match(spec, @"^(.*)\[(\d+)\]$");
         name = m.Success ? m.Groups[1].Value : spec;
         string n = name;
-        return PlayerLoop.Roots.ToArray().SelectMany(_Walk)
+        return PlayerLoop.Roots.SelectMany(_Walk)
             .Where(go => go.name == n || go.GetComponents<Component>().Any(c => c.GetType().Name == n))
             .Skip(m.Success ? int.Parse(m.Groups[2].Value) : 0).FirstOrDefault();
     }
@@ -213,7 +213,7 @@ public static class Host
             _Print("error: no object " + spec);
             return;
         }
-        foreach (GameObject o in (top == null ? PlayerLoop.Roots.ToArray() : new[] { top }).SelectMany(_Walk).ToArray())
+        foreach (GameObject o in (top == null ? PlayerLoop.Roots : new[] { top }).SelectMany(_Walk).ToArray())
         {
             int d = 0;
             for (Transform t = o.transform; t.gameObject != top && t.parent != null; t = t.parent) d++;

@@ -8,13 +8,13 @@ public static class LevelScene
     public static void Build()
     {
         UIRoot root = Kit.Make<UIRoot>("UI Root");
-        Kit.Make<LevelGameStart>().BlockSprite = Off(Kit.Obj("BlockSprite", root));
+        Kit.Make<LevelGameStart>().BlockSprite = Kit.Off(Kit.Obj("BlockSprite", root));
 
         LevelBlockUI block = Kit.Make<LevelBlockUI>(root);
-        Transform v = Vis(block, out block.VisibleRoot);
+        Transform v = Kit.Vis(block, out block.VisibleRoot);
         v.gameObject.AddComponent<UIPanel>();
         block.Grid = Kit.Make<UIGrid>("Grid", v);
-        block.WaitProcessing = Off(Kit.Obj("WaitProcessing", v));
+        block.WaitProcessing = Kit.Off(Kit.Obj("WaitProcessing", v));
         block.ComboPanel = Kit.Obj("ComboPanel", v);
         block.LinkFxPanel = Kit.Obj("LinkFxPanel", v);
         block.PicBlockItemPrefab = _Tile();
@@ -23,45 +23,45 @@ public static class LevelScene
         Combo combo = PlayerLoop.Prefab("Combo").AddComponent<Combo>();
         combo.Combo_Sprite = combo.gameObject.AddComponent<UISprite>();
         combo.Combo_Numbers = Ns("Combo_Numbers", combo);
-        Kit.OnFinished(Tw<TweenAlpha>(combo, true), combo, "DestorySelf");
+        Kit.OnFinished(Kit.Tw<TweenAlpha>(combo, true), combo, "DestorySelf");
         block.ComboPrefab = combo.gameObject;
 
         LevelStatusUI st = Kit.Make<LevelStatusUI>(root);
-        v = Vis(st, out st.VisibleRoot);
+        v = Kit.Vis(st, out st.VisibleRoot);
         v.gameObject.AddComponent<UIPanel>();
         st.TimeBar = Kit.Make<UISlider>("DesTime", v).gameObject.AddComponent<DesTime>();
-        st.TimeBar.RedFlashObj = Off(Kit.Obj("RedFlashObj", st.TimeBar));
-        Off(st.TimeBar.gameObject);
+        st.TimeBar.RedFlashObj = Kit.Off(Kit.Obj("RedFlashObj", st.TimeBar));
+        Kit.Off(st.TimeBar.gameObject);
         st.ChapLabel = Kit.Make<UILabel>("ChapLabel", v);
         st.LevelLabel = Kit.Make<UILabel>("LevelLabel", v);
         st.DiamondLabel = Kit.Make<UILabel>("DiamondLabel", v);
-        Tw<TweenScale>(st.DiamondLabel);
+        Kit.Tw<TweenScale>(st.DiamondLabel);
         st.TipLabel = Kit.Make<UILabel>("TipLabel", v);
-        Tw<TweenScale>(st.TipLabel);
+        Kit.Tw<TweenScale>(st.TipLabel);
         st.DiamondPlusFxParent = st.TipPlusFxParent = v.gameObject;
         st.DiamondPlusFxPrefab = _LabelFx("DiamondPlusFx");
         st.TipPlusFxPrefab = _LabelFx("TipPlusFx");
 
         _Win(root);
         LevelLoseUI lose = Kit.Make<LevelLoseUI>(root);
-        Vis(lose, out lose.VisibleRoot);
+        Kit.Vis(lose, out lose.VisibleRoot);
         LevelPauseUI pause = Kit.Make<LevelPauseUI>(root);
-        v = Vis(pause, out pause.VisibleRoot);
+        v = Kit.Vis(pause, out pause.VisibleRoot);
         pause.TotalVolumeSlider = Kit.Make<UISlider>("TotalVolumeSlider", v);
         pause.BgMusicSlider = Kit.Make<UISlider>("BgMusicSlider", v);
         LevelHelpUI help = Kit.Make<LevelHelpUI>(root);
-        v = Vis(help, out help.VisibleRoot);
+        v = Kit.Vis(help, out help.VisibleRoot);
         help.Obj1 = Kit.Make<TweenAlpha>("Obj1", v).gameObject;
-        help.Obj2 = Off(Kit.Make<TweenAlpha>("Obj2", v).gameObject);
-        help.Obj3 = Off(Kit.Make<TweenAlpha>("Obj3", v).gameObject);
+        help.Obj2 = Kit.Off(Kit.Make<TweenAlpha>("Obj2", v).gameObject);
+        help.Obj3 = Kit.Off(Kit.Make<TweenAlpha>("Obj3", v).gameObject);
         LevelQuitUI quit = Kit.Make<LevelQuitUI>(root);
-        Vis(quit, out quit.VisibleRoot);
+        Kit.Vis(quit, out quit.VisibleRoot);
     }
 
     static void _Win(UIRoot root)
     {
         LevelWinUI win = Kit.Make<LevelWinUI>(root);
-        Transform v = Vis(win, out win.VisibleRoot);
+        Transform v = Kit.Vis(win, out win.VisibleRoot);
         win.FxCamera = Kit.Obj("FxCamera", v);
         win.Fx_Panels = Kit.Obj("Fx_Panels", v);
         Transform p1 = Part(out win.Part1, "Part1", v, true);
@@ -69,11 +69,11 @@ public static class LevelScene
         win.Labels = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
-            win.Labels[i] = Off(i < 3 ? Kit.Obj("Label" + i, p1) : Ns("Label3", p1).gameObject);
-            Kit.OnFinished(Tw<TweenScale>(win.Labels[i].transform, true), win, "SetWinFx");
+            win.Labels[i] = Kit.Off(i < 3 ? Kit.Obj("Label" + i, p1) : Ns("Label3", p1).gameObject);
+            Kit.OnFinished(Kit.Tw<TweenScale>(win.Labels[i].transform, true), win, "SetWinFx");
         }
-        win.stamp = Off(Kit.Obj("stamp", p1));
-        Kit.OnFinished(Tw<TweenScale>(win.stamp.transform, true), win, "SetWinFx");
+        win.stamp = Kit.Off(Kit.Obj("stamp", p1));
+        Kit.OnFinished(Kit.Tw<TweenScale>(win.stamp.transform, true), win, "SetWinFx");
         win.ChapNs = Ns("ChapNs", p1);
         win.LevelNs = Ns("LevelNs", p1);
         Kit.OnFinished(win.Part1.GetComponent<TweenAlpha>(), win, "SetWinFx");
@@ -96,7 +96,7 @@ public static class LevelScene
         win.KataWordLabel = Kit.Make<UILabel>("KataWordLabel", p3);
         win.TeachWordLabel = Kit.Make<UILabel>("TeachWordLabel", p3);
         win.WordInfoSprite = Kit.Make<UISprite>("WordInfoSprite", p3);
-        win.NewSpriteObj = Off(Kit.Obj("NewSpriteObj", p3));
+        win.NewSpriteObj = Kit.Off(Kit.Obj("NewSpriteObj", p3));
 
         Transform p4 = Part(out win.Part3_OverViewMode, "Part3_OverViewMode", v, false);
         GameClearMode gc = Kit.Make<GameClearMode>(p4);
@@ -105,11 +105,11 @@ public static class LevelScene
         gc.PronunciationLabel = Kit.Make<UILabel>("PronunciationLabel", gc);
         gc.CountLabel = Kit.Make<UILabel>("CountLabel", gc);
         ClearPicBlockItem item = PlayerLoop.Prefab("ClearPicBlockItem").AddComponent<ClearPicBlockItem>();
-        Tw<TweenScale>(item);
+        Kit.Tw<TweenScale>(item);
         item.PicBlock = Kit.Make<UISprite>("PicBlock", item);
         item.Frame = Kit.Make<UISprite>("Frame", item);
-        Off(item.Frame.gameObject);
-        item.NewIcon = Off(Kit.Obj("NewIcon", item));
+        Kit.Off(item.Frame.gameObject);
+        item.NewIcon = Kit.Off(Kit.Obj("NewIcon", item));
         gc.ItemPrefab = item.gameObject;
     }
 
@@ -118,27 +118,27 @@ public static class LevelScene
     {
         PicBlockItem pb = PlayerLoop.Prefab("PicBlockItem").AddComponent<PicBlockItem>();
         pb.Collider = pb.gameObject.AddComponent<BoxCollider>();
-        pb.RandomTR = Tw<TweenRotation>(pb);
+        pb.RandomTR = Kit.Tw<TweenRotation>(pb);
         pb.RandomTR.duration = 0.3f;
         Kit.OnFinished(pb.RandomTR, pb, "OnRandomAnimEnd");
-        pb.RestoreBlockTS = Tw<TweenScale>(pb);
+        pb.RestoreBlockTS = Kit.Tw<TweenScale>(pb);
         pb.RestoreBlockTS.duration = 0.3f;
         Kit.OnFinished(pb.RestoreBlockTS, pb, "OnRestoreBlockAnimEnd");
-        pb.BlockTweenScale = Tw<TweenScale>(Kit.Obj("BlockTweenScale", pb).transform);
+        pb.BlockTweenScale = Kit.Tw<TweenScale>(Kit.Obj("BlockTweenScale", pb).transform);
         pb.BlockTweenScale.duration = 0.1f;
         Transform b = pb.BlockTweenScale.transform;
         pb.IconSprite = Kit.Make<UISprite>("IconSprite", b);
         pb.TwinklingFrame = Kit.Make<UISprite>("TwinklingFrame", b);
-        Tw<TweenAlpha>(pb.TwinklingFrame);
+        Kit.Tw<TweenAlpha>(pb.TwinklingFrame);
         pb.FrameSprite = Kit.Make<UISprite>("FrameSprite", b);
         pb.WhiteBlockSprite = Kit.Make<UISprite>("WhiteBlockSprite", b);
-        Tw<TweenScale>(pb.WhiteBlockSprite).duration = 0.3f;
-        TweenAlpha wa = Tw<TweenAlpha>(pb.WhiteBlockSprite);
+        Kit.Tw<TweenScale>(pb.WhiteBlockSprite).duration = 0.3f;
+        TweenAlpha wa = Kit.Tw<TweenAlpha>(pb.WhiteBlockSprite);
         wa.duration = 0.3f;
         Kit.OnFinished(wa, pb, "OnWhiteMaskFinish");
-        Off(pb.WhiteBlockSprite.gameObject);
+        Kit.Off(pb.WhiteBlockSprite.gameObject);
         pb.LineTx = Kit.Make<UITexture>("LineTx", pb);
-        Off(pb.LineTx.gameObject);
+        Kit.Off(pb.LineTx.gameObject);
         return pb.gameObject;
     }
 
@@ -150,13 +150,6 @@ public static class LevelScene
         return go;
     }
 
-    // A screen's VisibleRoot child, hidden until the screen shows it.
-    static Transform Vis(Component ui, out GameObject visibleRoot)
-    {
-        visibleRoot = Off(Kit.Obj("VisibleRoot", ui));
-        return visibleRoot.transform;
-    }
-
     // One panel of the win screen, faded by its TweenAlpha.
     static Transform Part(out GameObject part, string name, Component parent, bool active)
     {
@@ -166,23 +159,9 @@ public static class LevelScene
         return part.transform;
     }
 
-    // A tween as a prefab holds it: still until played, unless it plays on its own when shown.
-    static T Tw<T>(Component c, bool autoPlay = false) where T : UITweener
-    {
-        T t = c.gameObject.AddComponent<T>();
-        t.enabled = autoPlay;
-        return t;
-    }
-
     // A number shown by NumberSet in the label on its own object.
     static NumberSet Ns(string name, Component parent)
     {
         return Kit.Make<UILabel>(name, parent).gameObject.AddComponent<NumberSet>();
-    }
-
-    static GameObject Off(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
     }
 }

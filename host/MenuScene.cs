@@ -12,22 +12,22 @@ public static class MenuScene
         Kit.Make<BackgroundPanelUI>(root);
 
         MenuUI menu = Kit.Make<MenuUI>(root);
-        Transform v = Vis(menu, out menu.VisibleRoot, true);
-        menu.MenuFxObj = Off(Kit.Obj("MenuFxObj", menu));
+        Transform v = Kit.Vis(menu, out menu.VisibleRoot, true);
+        menu.MenuFxObj = Kit.Off(Kit.Obj("MenuFxObj", menu));
         menu.VersionLabel = Kit.Make<UILabel>("VersionLabel", v);
         string[] btns = { "StartGame", "Exam", "TotalExam", "TwoPlayerExam", "Gallery", "Achievement", "Store", "Option" };
         menu.AnimObjArr = new GameObject[btns.Length];
         for (int i = 0; i < btns.Length; i++)
         {
-            menu.AnimObjArr[i] = Tw<TweenAlpha>(Kit.Obj(btns[i] + "Btn", v).transform).gameObject;
+            menu.AnimObjArr[i] = Kit.Tw<TweenAlpha>(Kit.Obj(btns[i] + "Btn", v).transform).gameObject;
         }
         menu.ExamBlock = Kit.Obj("ExamBlock", menu.AnimObjArr[1].transform);
         menu.TotalExamBlock = Kit.Obj("TotalExamBlock", menu.AnimObjArr[2].transform);
         menu.TwoPlayerExamBlock = Kit.Obj("TwoPlayerExamBlock", menu.AnimObjArr[3].transform);
-        menu.GalleryNewIcon = Off(Kit.Obj("GalleryNewIcon", menu.AnimObjArr[4].transform));
+        menu.GalleryNewIcon = Kit.Off(Kit.Obj("GalleryNewIcon", menu.AnimObjArr[4].transform));
 
         SetLangUI lang = Kit.Make<SetLangUI>(root);
-        v = Vis(lang, out lang.VisibleRoot, false);
+        v = Kit.Vis(lang, out lang.VisibleRoot);
         lang.LangObjArr = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
@@ -38,7 +38,7 @@ public static class MenuScene
         _LevelTower(root);
 
         ExamTowerUI exam = Kit.Make<ExamTowerUI>(root);
-        exam.Table = Kit.Make<UITable>("Table", Vis(exam, out exam.VisibleRoot, true));
+        exam.Table = Kit.Make<UITable>("Table", Kit.Vis(exam, out exam.VisibleRoot, true));
         ExamTowerItem ei = PlayerLoop.Prefab("ExamTowerItem").AddComponent<ExamTowerItem>();
         ei.gameObject.AddComponent<UIWidget>();
         ei.Block = Kit.Obj("Block", ei);
@@ -53,23 +53,21 @@ public static class MenuScene
         _Achievement(root);
         _Option(root);
         OptionCreditUI credit = Kit.Make<OptionCreditUI>(root);
-        Vis(credit, out credit.VisibleRoot, false);
+        Kit.Vis(credit, out credit.VisibleRoot);
         ExitGameUI exit = Kit.Make<ExitGameUI>(root);
-        Vis(exit, out exit.VisibleRoot, false);
+        Kit.Vis(exit, out exit.VisibleRoot);
     }
 
     // The level map: a chapter row (LevelTowerChapItem) and its 10 levels (LevelTowerLvItem) per chapter.
     static void _LevelTower(UIRoot root)
     {
         LevelTowerUI ui = Kit.Make<LevelTowerUI>(root);
-        Transform v = Vis(ui, out ui.VisibleRoot, true);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
         ui.Table = Kit.Make<UITable>("Table", v);
-        ui.BlackPanel = Off(Kit.Obj("BlackPanel", v));
+        ui.BlackPanel = Kit.Off(Kit.Obj("BlackPanel", v));
         ui.DiamondLabel = Kit.Make<UILabel>("DiamondLabel", v);
         ui.GoldPlusPos = Kit.Obj("GoldPlusPos", v);
-        GoldPlus gp = PlayerLoop.Prefab("GoldPlus").AddComponent<GoldPlus>();
-        gp.Label01 = Kit.Make<UILabel>("Label01", gp);
-        ui.GoldPlusPrefab = gp.gameObject;
+        ui.GoldPlusPrefab = Kit.GoldPlusPrefab();
 
         LevelTowerChapItem c = PlayerLoop.Prefab("LevelTowerChapItem").AddComponent<LevelTowerChapItem>();
         c.gameObject.AddComponent<UIWidget>();
@@ -88,7 +86,7 @@ public static class MenuScene
         ui.ChapItemPrefab = c.gameObject;
 
         LevelTowerLvItem l = PlayerLoop.Prefab("LevelTowerLvItem").AddComponent<LevelTowerLvItem>();
-        TweenScale ts = Tw<TweenScale>(l);
+        TweenScale ts = Kit.Tw<TweenScale>(l);
         ts.duration = 0.3f;
         ts.from = new Vector3(1f, 0f, 1f);
         Kit.OnFinished(ts, l, "supplyDiamond");
@@ -109,17 +107,17 @@ public static class MenuScene
             l.Levels[i] = lv.gameObject;
             l.Blocks[i] = Kit.Obj("Block", lv);
             l.DiamondBlock[i] = Kit.Obj("DiamondBlock", lv);
-            TweenScale ds = Tw<TweenScale>(Kit.Make<UISprite>("DiamondSprite", l.DiamondBlock[i].transform));
+            TweenScale ds = Kit.Tw<TweenScale>(Kit.Make<UISprite>("DiamondSprite", l.DiamondBlock[i].transform));
             ds.from = Vector3.zero;
             l.DiamondSprite[i] = ds.gameObject;
             l.CardSpriteArr1[i] = Kit.Make<UISprite>("CardSprite1", lv);
             l.CardSpriteArr2[i] = Kit.Make<UISprite>("CardSprite2", lv);
-            l.PassIconTcArr[i] = Tw<TweenColor>(Kit.Make<UISprite>("PassIcon", lv));
+            l.PassIconTcArr[i] = Kit.Tw<TweenColor>(Kit.Make<UISprite>("PassIcon", lv));
             l.PassIconTcArr[i].from = Color.gray;
-            l.Tips[i] = Off(Kit.Obj("Tip", lv));
+            l.Tips[i] = Kit.Off(Kit.Obj("Tip", lv));
             l.CrownSpriteArr[i] = Kit.Make<UISprite>("Crown", lv);
             l.PassNumLabelArr[i] = Kit.Make<UILabel>("PassNum", lv);
-            Off(l.PassNumLabelArr[i].gameObject);
+            Kit.Off(l.PassNumLabelArr[i].gameObject);
         }
         Kit.OnFinished(l.DiamondSprite[0].GetComponent<TweenScale>(), l, "SupplyFx");
         ui.LevelItemPrefab = l.gameObject;
@@ -128,7 +126,7 @@ public static class MenuScene
     static void _Gallery(UIRoot root)
     {
         GalleryUI ui = Kit.Make<GalleryUI>(root);
-        Transform v = Vis(ui, out ui.VisibleRoot, true);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
         ui.UnlockNumLabel = Kit.Make<UILabel>("UnlockNumLabel", v);
         ui.HiraWordSprite = Kit.Make<UISprite>("HiraWordSprite", v);
         ui.HiraWordLabel = Kit.Make<UILabel>("HiraWordLabel", v);
@@ -141,8 +139,8 @@ public static class MenuScene
         GalleryItem gi = PlayerLoop.Prefab("GalleryItem").AddComponent<GalleryItem>();
         gi.IconSprite = gi.gameObject.AddComponent<UISprite>();
         gi.BoxCollider = gi.gameObject.AddComponent<BoxCollider>();
-        Tw<TweenScale>(gi).to = new Vector3(1.2f, 1.2f, 1f);
-        gi.NewIcon = Off(Kit.Obj("NewIcon", gi));
+        Kit.Tw<TweenScale>(gi).to = new Vector3(1.2f, 1.2f, 1f);
+        gi.NewIcon = Kit.Off(Kit.Obj("NewIcon", gi));
         ui.ItemPrefab = gi.gameObject;
     }
 
@@ -150,12 +148,12 @@ public static class MenuScene
     static void _Achievement(UIRoot root)
     {
         AchievementUI ui = Kit.Make<AchievementUI>(root);
-        Transform v = Vis(ui, out ui.VisibleRoot, true);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
         ui.DiamondLabel = Kit.Make<UILabel>("DiamondLabel", v);
         ui.SV = Kit.Make<UIScrollView>("SV", v);
         ui.Grid = Kit.Make<UIGrid>("Grid", ui.SV);
         ui.FxView = Kit.Obj("FxView", v);
-        ui.FxStarOn = Off(Kit.Make<ParticleSystem>("FxStarOn", ui.FxView.transform).gameObject);
+        ui.FxStarOn = Kit.Off(Kit.Make<ParticleSystem>("FxStarOn", ui.FxView.transform).gameObject);
 
         AchievementItem a = PlayerLoop.Prefab("AchievementItem").AddComponent<AchievementItem>();
         a.temp_Star = new TweenAlpha[5];
@@ -163,9 +161,9 @@ public static class MenuScene
         {
             UISprite star = Kit.Make<UISprite>("Star" + (i + 1), a);
             star.alpha = 0f;
-            a.temp_Star[i] = Tw<TweenAlpha>(star);
+            a.temp_Star[i] = Kit.Tw<TweenAlpha>(star);
             a.temp_Star[i].from = 0f;
-            Tw<TweenScale>(star).from = Vector3.zero;
+            Kit.Tw<TweenScale>(star).from = Vector3.zero;
         }
         a.AchievementName = Kit.Make<UILabel>("AchievementName", a);
         a.Level_UnlockNowNum = Kit.Make<UILabel>("Level_UnlockNowNum", a);
@@ -174,8 +172,8 @@ public static class MenuScene
         a.UnLockMode = _Mode("UnLockMode", a);
         a.Reward_Widget = Kit.Obj("Reward_Widget", a.UnLockMode.transform);
         a.goldText = Kit.Make<UILabel>("goldText", a.Reward_Widget.transform);
-        a.Coin_sprite = Off(Kit.Obj("Coin_sprite", a.Reward_Widget.transform));
-        TweenPosition coin = Tw<TweenPosition>(PlayerLoop.Prefab("Coin").transform);
+        a.Coin_sprite = Kit.Off(Kit.Obj("Coin_sprite", a.Reward_Widget.transform));
+        TweenPosition coin = Kit.Tw<TweenPosition>(PlayerLoop.Prefab("Coin").transform);
         coin.to = new Vector3(412f, 988f, 0f);
         coin.gameObject.AddComponent<DestorySelf>();
         a.Coin_Prefab = coin.gameObject;
@@ -188,7 +186,7 @@ public static class MenuScene
     static GameObject _Mode(string name, Component parent)
     {
         UISprite s = Kit.Make<UISprite>(name, parent);
-        Tw<TweenAlpha>(s).from = 0f;
+        Kit.Tw<TweenAlpha>(s).from = 0f;
         s.gameObject.AddComponent<BoxCollider>();
         return s.gameObject;
     }
@@ -196,7 +194,7 @@ public static class MenuScene
     static void _Option(UIRoot root)
     {
         OptionUI ui = Kit.Make<OptionUI>(root);
-        Transform v = Vis(ui, out ui.VisibleRoot, true);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
         ui.Grid = Kit.Make<UIGrid>("Grid", v);
         Transform g = ui.Grid.transform;
         ui.TeachWord01 = Kit.Obj("TeachWord01", Kit.Obj("Word1_Button", g).transform);
@@ -207,45 +205,18 @@ public static class MenuScene
         ui.MultiColorCircleObj = Kit.Obj("MultiColorCircleObj", g);
         ui.MonochromeCircleObj = Kit.Obj("MonochromeCircleObj", g);
         ui.MonochromeLockObj = Kit.Obj("MonochromeLockObj", g);
-        ui.GoogleSaveObj = Off(Kit.Obj("GoogleSaveObj", g));
+        ui.GoogleSaveObj = Kit.Off(Kit.Obj("GoogleSaveObj", g));
         ui.OnCircleObj = Kit.Obj("OnCircleObj", ui.GoogleSaveObj.transform);
         ui.OffCircleObj = Kit.Obj("OffCircleObj", ui.GoogleSaveObj.transform);
         ui.TotalVolumeSlider = Kit.Make<UISlider>("TotalVolumeSlider", g);
         ui.BgMusicSlider = Kit.Make<UISlider>("BgMusicSlider", g);
         ui.LangBtnSprite = Kit.Make<UISprite>("LangBtnSprite", g);
-        ui.LangPanel = Off(Kit.Obj("LangPanel", v));
+        ui.LangPanel = Kit.Off(Kit.Obj("LangPanel", v));
         string[] langs = { "TwSprite", "CnSprite", "EnSprite" };
         ui.LangSelectedObjArr = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
             ui.LangSelectedObjArr[i] = Kit.Obj("Selected", Kit.Make<UISprite>(langs[i], ui.LangPanel.transform));
         }
-    }
-
-    // A screen's VisibleRoot child, hidden until the screen shows it; fade: with its TweenAlpha `Ta`.
-    static Transform Vis(Component ui, out GameObject visibleRoot, bool fade)
-    {
-        visibleRoot = Off(Kit.Obj("VisibleRoot", ui));
-        if (fade)
-        {
-            TweenAlpha ta = Tw<TweenAlpha>(visibleRoot.AddComponent<UIPanel>());
-            ta.from = 0f;
-            ta.duration = 0.3f;
-        }
-        return visibleRoot.transform;
-    }
-
-    // A tween as the inspector leaves it: still until the script plays it.
-    static T Tw<T>(Component c) where T : UITweener
-    {
-        T t = c.gameObject.AddComponent<T>();
-        t.enabled = false;
-        return t;
-    }
-
-    static GameObject Off(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
     }
 }

@@ -156,15 +156,13 @@ public class MsgBoxUI : BaseUI
         ChapRoot.SetActive(true);
 
         var words = CLevelData.GetChapInfo(chap);
-        int val = 0;
         for (int i = 0; i < ChapSpriteArr.Length; i++)
         {
             bool isShow = words != null && i < words.Length;
             ChapSpriteArr[i].gameObject.SetActive(isShow);
             if (isShow)
             {
-                ChapSpriteArr[i].spriteName = CWord.AutoGetSprite(words[i], val);
-                val = 1 - val;
+                ChapSpriteArr[i].spriteName = CWord.AutoGetSprite(words[i], i % 2);
             }
         }
     }
@@ -210,8 +208,7 @@ public class MsgBoxUI : BaseUI
     /// </summary>
     public void ShowDonate(Action cb)
     {
-        _Open(CStringData.GetString("MsgBox_Donate"), OnOk, OkBtn);
-        mOkCb = cb;
+        ShowSuccess(CStringData.GetString("MsgBox_Donate"), cb);
     }
     #endregion
 

@@ -53,16 +53,9 @@ public class EventDelegate
         return _Target == o._Target && _Name == o._Name;
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    public static void Add(List<EventDelegate> list, Callback callback)
     {
-        EventDelegate d = new EventDelegate(callback);
-        EventDelegate old = list.Find(d._Same);
-        if (old != null)
-        {
-            return old;
-        }
-        list.Add(d);
-        return d;
+        Add(list, new EventDelegate(callback));
     }
 
     public static void Add(List<EventDelegate> list, EventDelegate ev)

@@ -83,8 +83,7 @@ namespace UnityEngine
 
 	public sealed class AudioListener : Behaviour
 	{
-		static float sVolume = 1f;
-		public static float volume { get { return sVolume; } set { sVolume = value; } }
+		public static float volume { get; set; } = 1f;
 	}
 
 	public class Collider : Component

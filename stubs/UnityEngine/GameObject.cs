@@ -87,24 +87,14 @@ namespace UnityEngine
 
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			if (!PlayerLoop.Send(this, methodName, parameter, true) && options == SendMessageOptions.RequireReceiver)
+			if (!PlayerLoop.Send(this, methodName, parameter) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
 		{
-			int slash = name.IndexOf('/');
-			foreach (GameObject go in PlayerLoop.sObjects.ToArray())
-			{
-				if (go.mDead || go.IsPrefab) continue;
-				if (slash < 0 ? go.mName == name && go.activeInHierarchy
-					: go.transform.mParent == null && go.mName == name.Substring(0, slash))
-				{
-					if (slash < 0) return go;
-					Transform t = go.transform.Find(name.Substring(slash + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-			}
+			foreach (GameObject go in PlayerLoop.sObjects)
+				if (!go.mDead && !go.IsPrefab && go.mName == name && go.activeInHierarchy) return go;
 			return null;
 		}
 	}

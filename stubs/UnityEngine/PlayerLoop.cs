@@ -235,7 +235,7 @@ namespace UnityEngine
 			return hit;
 		}
 
-		internal static bool Send(GameObject go, string name, object arg, bool deep)
+		internal static bool Send(GameObject go, string name, object arg)
 		{
 			if (!go.activeInHierarchy || go.IsPrefab) return false;
 			bool hit = false;
@@ -247,8 +247,7 @@ namespace UnityEngine
 				hit = true;
 				_Run(b, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
 			}
-			if (deep)
-				foreach (Transform t in go.transform.mChildren.ToArray()) hit |= Send(t.gameObject, name, arg, true);
+			foreach (Transform t in go.transform.mChildren.ToArray()) hit |= Send(t.gameObject, name, arg);
 			return hit;
 		}
 

@@ -59,9 +59,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		static string sData = Path.Combine(Path.GetTempPath(), "unity-standin");
 		public static bool isEditor { get { return false; } }
-		public static string persistentDataPath { get { return sData; } set { sData = value; } }
+		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin");
 		public static string productName { get; } = "Game";
 		public static void Quit() { PlayerLoop.sQuit = true; }
 

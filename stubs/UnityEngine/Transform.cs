@@ -45,18 +45,5 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
 		public int childCount { get { return mChildren.Count; } }
 		public Transform GetChild(int index) { return mChildren[index]; }
-
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				Transform hit = null;
-				foreach (Transform c in t.mChildren) if (c.name == part) { hit = c; break; }
-				if (hit == null) return null;
-				t = hit;
-			}
-			return t;
-		}
 	}
 }
