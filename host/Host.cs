@@ -180,10 +180,16 @@ public static class Host
             _Print("error: no object " + w[1]);
             return;
         }
+        // the product's own checks (debug switches, the purchased unlock) stay as the game sets them
+        if (w[2] == "IsDebug" || w[2] == "IsAutoPlay" || w[2] == "IsUnlockAllCard")
+        {
+            _Print("error: " + w[2] + " is not set from here");
+            return;
+        }
         foreach (Component c in _Comps(go, name))
         {
-            FieldInfo f = c.GetType().GetField(w[2]);
-            PropertyInfo p = f == null ? c.GetType().GetProperty(w[2]) : null;
+            FieldInfo f = c.GetType().GetField(w[2], BindingFlags.Public | BindingFlags.Instance);
+            PropertyInfo p = f == null ? c.GetType().GetProperty(w[2], BindingFlags.Public | BindingFlags.Instance) : null;
             Type t = f != null ? f.FieldType : p != null && p.CanWrite ? p.PropertyType : null;
             if (t == null) continue;
             object v = _Convert(w[3], t);

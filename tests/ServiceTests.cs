@@ -163,10 +163,10 @@ public class ServiceTests
         StoreItem[] all = Object.FindObjectsOfType<StoreItem>();
         Assert.True(all[5].BuyBtn.enabled);
         Assert.False(all[6].BuyBtn.enabled);
-        play.Run("set RecordMgr IsUnlockMixMode true", "set RecordMgr IsRemoveAdmob true", "set RecordMgr IsUnlockAllCard true");
+        play.Run("set RecordMgr IsUnlockMixMode true", "set RecordMgr IsRemoveAdmob true");
         play.Run("key Escape", "wait 1", "call MenuUI OnStore", "wait 1");
         Assert.Equal("Diamond_01,Diamond_02,Diamond_03,Tip_01,Tip_02,"
-            + string.Join(",", Enumerable.Range(2, 8).Select(i => "Unlockchap_" + i)), Items());
+            + string.Join(",", Enumerable.Range(2, 8).Select(i => "Unlockchap_" + i)) + ",UnlockAllCard", Items());
         Assert.DoesNotContain("VisibleRoot", play.Run("show MsgBoxUI"));
     }
 
