@@ -106,22 +106,15 @@ public class ServiceTests
     public void SaveConflictKeepsTheRecordWithTheHigherSerial()
     {
         string dir = Dir(CloudOn(null));
-        try
+        foreach (int delta in new[] { 5, -5 })
         {
-            foreach (int delta in new[] { 5, -5 })
-            {
-                using Play play = new Play(dir);
-                string remote = Cloud(delta, 7);
-                GooglePlaySavedGamesManager.TestConflictData = remote;
-                play.Run("key Escape", "wait 2");
-                Assert.Contains("雲端存檔衝突: state=" + (delta > 0 ? -1 : 1), play.Log);
-                Assert.Equal(delta > 0 ? remote : R.JsonString, File.ReadAllText(Snapshot(play)));
-                Assert.True(Host.Quit);
-            }
-        }
-        finally
-        {
-            GooglePlaySavedGamesManager.TestConflictData = null;
+            using Play play = new Play(dir);
+            string remote = Cloud(delta, 7);
+            File.WriteAllText(Snapshot(play), remote);
+            play.Run("key Escape", "wait 2");
+            Assert.Contains("雲端存檔衝突: state=" + (delta > 0 ? -1 : 1), play.Log);
+            Assert.Equal(delta > 0 ? remote : R.JsonString, File.ReadAllText(Snapshot(play)));
+            Assert.True(Host.Quit);
         }
     }
 

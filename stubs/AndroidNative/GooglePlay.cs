@@ -1,7 +1,9 @@
 // Stand-in for the Android plug-in's Google Play sign-in (GooglePlayConnection) and saved games
 // (GooglePlaySavedGamesManager): sign-in always succeeds; snapshots are files under
-// Application.persistentDataPath/Snapshots. Answers come on a later frame.
+// Application.persistentDataPath/Snapshots, and a save meets a conflict when the file changed since
+// this device last loaded or saved it. Answers come on a later frame.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -84,13 +86,13 @@ public class GP_SnapshotConflict
 
 public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesManager>
 {
-    /// <summary>Tests only: when set, the next CreateNewSnapshot meets this stored data as a conflict.</summary>
-    public static string TestConflictData;
-
     public static event Action ActionNewGameSaveRequest;
     public static event Action<GP_SpanshotLoadResult> ActionGameSaveLoaded;
     public static event Action<GP_SpanshotLoadResult> ActionGameSaveResult;
     public static event Action<GP_SnapshotConflict> ActionConflict;
+
+    /// <summary>What this device last loaded or saved under each snapshot name.</summary>
+    private readonly Dictionary<string, string> mKnown = new Dictionary<string, string>();
 
     private static string _Path(string name)
     {
@@ -101,6 +103,12 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
     {
         Directory.CreateDirectory(Path.GetDirectoryName(_Path(name)));
         File.WriteAllText(_Path(name), data);
+        Instance.mKnown[name] = data;
+    }
+
+    private static string _Read(string name)
+    {
+        return File.Exists(_Path(name)) ? File.ReadAllText(_Path(name)) : "";
     }
 
     /// <summary>A snapshot never saved loads as an empty one.</summary>
@@ -108,11 +116,8 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
     {
         Later(() =>
         {
-            GP_Snapshot s = new GP_Snapshot();
-            if (File.Exists(_Path(name)))
-            {
-                s.stringData = File.ReadAllText(_Path(name));
-            }
+            GP_Snapshot s = new GP_Snapshot { stringData = _Read(name) };
+            mKnown[name] = s.stringData;
             Debug.Log("Google Play: snapshot " + name + " loaded");
             Fire(ActionGameSaveLoaded, new GP_SpanshotLoadResult(true, "", s));
         });
@@ -123,11 +128,10 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
         Later(() =>
         {
             GP_Snapshot s = new GP_Snapshot { stringData = data };
-            if (TestConflictData != null)
+            string stored = _Read(name);
+            if (mKnown.TryGetValue(name, out string known) && known != stored)
             {
-                GP_SnapshotConflict c = new GP_SnapshotConflict(name, s, new GP_Snapshot { stringData = TestConflictData });
-                TestConflictData = null;
-                Fire(ActionConflict, c);
+                Fire(ActionConflict, new GP_SnapshotConflict(name, s, new GP_Snapshot { stringData = stored }));
                 return;
             }
             Write(name, data);
