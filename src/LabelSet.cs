@@ -7,14 +7,6 @@ public class LabelSet : MonoBehaviour
 {
     public string str1;
 
-    private void Start()
-    {
-        if (!string.IsNullOrEmpty(str1))
-        {
-            Rework();
-        }
-    }
-
     public void Rework()
     {
         GetComponent<UILabel>().text = CStringData.GetString(str1);

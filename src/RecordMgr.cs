@@ -236,7 +236,6 @@ public class RecordMgr : MonoBehaviour
             case 4: return mRecData.ExamCount;
             case 5: return mRecData.AllCorrectCount;
             case 6: return mRecData.GetTotalCoin;
-            case 7: return mRecData.ChapInfo.ChapDataList.Count;
         }
         return 0;
     }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -8,11 +10,15 @@ using Xunit;
 // level 1-1 has its 8 tiles at 26-29 and 50-53, everything else blank, so any equal pair there links.
 public class LevelTests
 {
-    static Play Enter(string level = "Level (1)")
+    // A new player (prepare: more of the record) starts level lv of chapter chap, the highest one reached, from the map.
+    static Play Enter(int chap = 1, int lv = 1, Action prepare = null)
     {
         Play play = new Play();
+        RecordMgr.GetLvData(chap, lv, true);
+        Play.Record.LastChap = chap;
+        prepare?.Invoke();
         play.Run("wait 1", "call MenuUI OnStartGame", "wait 1", "call SetLangUI OnSetLang WordBtn1", "call SetLangUI OnNext", "wait 2",
-            "call LevelTowerLvItem[0] Click \"" + level + "\"", "wait 2");
+            "call LevelTowerLvItem[0] Click \"Level (" + lv + ")\"", "wait 2");
         Assert.Contains("Obj1", play.Run("show LevelHelpUI")); // a new player's first level opens the help
         play.Run("call LevelHelpUI OnBack");
         return play;
@@ -58,6 +64,25 @@ public class LevelTests
             }
         }
         return null;
+    }
+
+    // True when no word inside the border has a blank between it and side d (0 up, 1 down, 2 left, 3 right).
+    static bool Packed(int d)
+    {
+        PicBlockItem[] t = Tiles;
+        int lines = d < 2 ? 6 : 8, cells = d < 2 ? 8 : 6;
+        for (int line = 1; line <= lines; line++)
+        {
+            bool gap = false;
+            for (int k = 1; k <= cells; k++)
+            {
+                int c = d % 2 == 0 ? k : cells + 1 - k;
+                string n = t[d < 2 ? 8 * c + line : 8 * line + c].SpriteName;
+                if (n.Contains('_') && gap) return false;
+                gap |= n == "空白";
+            }
+        }
+        return true;
     }
 
     static void Win(Play play)
@@ -159,6 +184,7 @@ public class LevelTests
     public void PauseHelpStoreAndQuitInsideALevel()
     {
         using Play play = Enter();
+        Assert.Contains("AdMob: banner 1 shown", play.Log);
         play.ClearLog();
         Assert.Contains("TotalVolumeSlider (1)\n    BgMusicSlider (1)", play.Run("call LevelStatusUI OnPause", "show LevelPauseUI"));
         Assert.Contains("AdMob: interstitial shown", play.Log);
@@ -188,6 +214,44 @@ public class LevelTests
         Assert.Equal(1f, Time.timeScale);
         play.Run("key Escape", "call LevelQuitUI OnOk", "wait 1");
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+    }
+
+    // The win that takes a chapter's last level reward shows the chapter's overview instead of the word.
+    [Fact]
+    public void AChapterWithAllRewardsTakenShowsTheOverviewOfItsWords()
+    {
+        using Play play = Enter(1, 1, () =>
+        {
+            for (int lv = 2; lv <= 10; lv++)
+            {
+                RecordMgr.GetLvData(1, lv, true).IsGetRewardGold = true;
+            }
+            RecordMgr.GetChapData(1).ClearWordList.AddRange(new[] { "u", "e", "u" });
+        });
+        Win(play);
+        string view = play.Run("call LevelWinUI ChangePart", "wait 2", "call LevelWinUI OnTreasureClick", "call LevelWinUI ChangePart",
+            "wait 1", "call LevelWinUI ChangePart", "wait 1", "show Part3_OverViewMode");
+        string w = LevelWinUI.Instance.TeachingWord;
+        Assert.Equal(new[] { "u", "e", w }, Regex.Matches(view, @"PicBlock \[hira_(\w+)\]").Select(m => m.Groups[1].Value));
+        Assert.Contains("CountLabel \"1/46\"", view);
+        Assert.DoesNotContain("Part3_NormalMode", play.Run("show LevelWinUI"));
+    }
+
+    // Level 2-9 rolls a side when it starts and, after each link, moves the tiles toward it; every side comes up.
+    // Its rows 2, 3, 6, 7 are full (a hint finds a pair that links), so before a move the board is packed neither up
+    // nor down but both left and right.
+    [Fact]
+    public void AMovingLevelPacksTheTilesTowardTheSideItRolled()
+    {
+        HashSet<int> seen = new HashSet<int>();
+        for (int i = 0; i < 40 && seen.Count < 4; i++)
+        {
+            using Play play = Enter(2, 9, () => Play.Record.Tip = 1);
+            play.Run("call LevelStatusUI OnAutoLink", "wait 1");
+            int[] sides = Enumerable.Range(0, 4).Where(Packed).ToArray();
+            seen.Add(Assert.Single(sides.Any(d => d < 2) ? sides.Where(d => d < 2) : sides));
+        }
+        Assert.Equal(4, seen.Count);
     }
 
     // (3,3) can only go up and (4,5) only right: their one path turns three times; then a straight pair behind an obstacle.
@@ -260,7 +324,7 @@ public class LevelTests
     [Fact]
     public void ClearedPlacesComeBackOverTime()
     {
-        using Play play = Enter("Level (5)");
+        using Play play = Enter(1, 5);
         int[] had = Enumerable.Range(0, 80).Where(i => Tiles[i].SpriteName != "空白").ToArray();
         play.Run("set RecordMgr Tip 1", "call LevelStatusUI OnAutoLink", "wait 19");
         int[] p = had.Where(i => Tiles[i].SpriteName == "空白").ToArray();

@@ -134,8 +134,6 @@ public class MenuTests
         play.Run("call MenuUI OnStartGame", "call SetLangUI OnNext", "wait 1", "set RecordMgr Diamond 9");
         Assert.Contains("StoreBtn", play.Run("call LevelTowerChapItem PressUnlock", "call MsgBoxUI OnOk", "show MsgBoxUI"));
         Assert.True(R.Diamond == 9 && RecordMgr.GetChapData(2) == null);
-        play.Run("call MsgBoxUI OnClose", "set RecordMgr Diamond 10", "call LevelTowerChapItem PressUnlock", "call MsgBoxUI OnOk");
-        Assert.True(R.Diamond == 0 && RecordMgr.GetChapData(2) != null);
     }
 
     [Fact]

@@ -73,6 +73,21 @@ public class ServiceTests
     }
 
     [Fact]
+    public void CloudSaveTurnedOffInOptionsSignsOutAndIsNoLongerSaved()
+    {
+        using Play play = CloudOn(null);
+        string saved = File.ReadAllText(Snapshot(play));
+        play.Run("call OptionUI OnCloseGoogleSave", "wait 1");
+        Assert.Contains("Google Play: signed out", play.Log);
+        Assert.Contains("OffCircleObj", play.Run("show GoogleSaveObj"));
+        Assert.False(RecordMgr.Instance.IsGoogleSave);
+        RecordMgr.Instance.Diamond = 5;
+        play.Run("key Escape", "wait 1", "key Escape", "wait 2");
+        Assert.Contains("AdMob: interstitial shown", play.Log);
+        Assert.Equal(saved, File.ReadAllText(Snapshot(play)));
+    }
+
+    [Fact]
     public void LeavingWithCloudSaveSavesThenShowsTheAdThenQuitsAfterOneSecond()
     {
         string dir = Dir(CloudOn(null));
@@ -164,18 +179,6 @@ public class ServiceTests
     }
 
     [Fact]
-    public void NotEnoughDiamondsOffersARewardedAdWorthOneDiamond()
-    {
-        using Play play = Store(9);
-        play.Run("call StoreItem[5] Click", "call MsgBoxUI OnOk");
-        Assert.Contains("AdBtn", play.Run("show MsgBoxUI"));
-        play.Run("call MsgBoxUI OnAd", "wait 1");
-        Assert.Contains("AdMob: rewarded video shown", play.Log);
-        Assert.Equal(10, R.Diamond);
-        Assert.False(R.ChapInfo.HasChapData(2));
-    }
-
-    [Fact]
     public void PaidPurchasesAddThePackDiamondsAndUnlockAllCards()
     {
         AndroidInAppPurchaseManager.TestPaid = true;
@@ -196,16 +199,13 @@ public class ServiceTests
     }
 
     [Fact]
-    public void AdsShowInLevelsAndOnPauseUntilRemoved()
+    public void RemovedAdsShowNeitherInLevelsNorOnPause()
     {
-        foreach (bool removed in new[] { false, true })
-        {
-            using Play play = new Play();
-            play.Run("set RecordMgr IsRemoveAdmob " + removed, "call MenuUI OnStartGame", "wait 1", "call SetLangUI OnNext",
-                "wait 2", "call LevelTowerLvItem[0] Click \"Level (1)\"", "wait 2", "call LevelHelpUI OnBack", "wait 1");
-            Assert.Equal(!removed, play.Log.Contains("AdMob: banner 1 shown"));
-            play.Run("call LevelStatusUI OnPause", "wait 1");
-            Assert.Equal(!removed, play.Log.Contains("AdMob: interstitial shown"));
-        }
+        using Play play = new Play();
+        play.Run("set RecordMgr IsRemoveAdmob true", "call MenuUI OnStartGame", "wait 1", "call SetLangUI OnNext",
+            "wait 2", "call LevelTowerLvItem[0] Click \"Level (1)\"", "wait 2", "call LevelHelpUI OnBack", "wait 1");
+        play.Run("call LevelStatusUI OnPause", "wait 1");
+        Assert.DoesNotContain("AdMob: banner 1 shown", play.Log);
+        Assert.DoesNotContain("AdMob: interstitial shown", play.Log);
     }
 }

@@ -11,7 +11,7 @@ public class StartTests
         using Play play = new Play();
         Assert.Contains("初始化IAP: True", play.Log);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-        Assert.Contains("MenuUI", play.Run("show MenuUI"));
+        Assert.Contains("MenuUI\n  VisibleRoot\n    VersionLabel \"Ver 1.0.0\"", play.Run("show MenuUI"));
     }
 
     [Fact]

@@ -82,31 +82,13 @@ public class UIScrollView : MonoBehaviour
     }
 }
 
-/// <summary>Lays its active children out in cells; enabling it lays them out on the next Update.</summary>
+/// <summary>Cells have no measured size here, so Reposition moves nothing.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
-
-    private void Update()
-    {
-        Reposition();
-        enabled = false;
-    }
 
     public void Reposition()
     {
-        int i = 0;
-        for (int c = 0; c < transform.childCount; c++)
-        {
-            Transform t = transform.GetChild(c);
-            if (!t.gameObject.activeSelf)
-            {
-                continue;
-            }
-            t.localPosition = new Vector3(i * cellWidth, 0f, 0f);
-            i++;
-        }
     }
 }
 

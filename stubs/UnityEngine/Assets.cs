@@ -31,11 +31,11 @@ namespace UnityEngine
 		{
 			switch (Path.GetExtension(file).ToLowerInvariant())
 			{
-				case ".txt": case ".bytes": case ".json": case ".csv": case ".xml":
+				case ".txt":
 					return new TextAsset(new UTF8Encoding(false).GetString(File.ReadAllBytes(file)).TrimStart('\uFEFF')) { name = name };
-				case ".wav": case ".ogg": case ".mp3":
+				case ".wav":
 					return new AudioClip { name = name };
-				case ".png": case ".jpg": case ".jpeg":
+				case ".png":
 					return new Texture2D(1, 1, TextureFormat.RGBA32, true) { name = name };
 			}
 			return null;
@@ -56,7 +56,7 @@ namespace UnityEngine
 		public float length { get { return 0f; } }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture : Object { }
 

@@ -109,7 +109,6 @@ namespace UnityEngine
 					if (Directory.Exists(Path.Combine(d, "Resources"))) sResRoot = Path.Combine(d, "Resources");
 				return sResRoot;
 			}
-			set { sResRoot = value; }
 		}
 
 		// ---- scenes

@@ -31,16 +31,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Menu = 319, Mouse0 = 323, Mouse1, Mouse2
-	}
+	public enum KeyCode { Return = 13, Escape = 27, Space = 32 }
 
 	public static class Input
 	{
@@ -48,14 +39,7 @@ namespace UnityEngine
 		public static bool anyKeyDown { get { return PlayerLoop.sKeys.Count > 0; } }
 	}
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-		ChineseTraditional, Unknown, Hungarian = 18
-	}
+	public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, Unknown }
 
 	public static class Application
 	{
@@ -68,16 +52,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				CultureInfo c = CultureInfo.CurrentUICulture;
-				if (c.TwoLetterISOLanguageName == "zh")
-				{
-					string n = c.Name;
-					return n.Contains("Hant") || n.EndsWith("TW") || n.EndsWith("HK") || n.EndsWith("MO") ? SystemLanguage.ChineseTraditional
-						: n == "zh" ? SystemLanguage.Chinese : SystemLanguage.ChineseSimplified;
-				}
-				while (!c.IsNeutralCulture && c.Parent != c && !Equals(c.Parent, CultureInfo.InvariantCulture)) c = c.Parent;
-				string e = c.EnglishName.Split(' ')[0];
-				return Enum.TryParse(e, out SystemLanguage l) && e != "Unknown" ? l : SystemLanguage.Unknown;
+				string n = CultureInfo.CurrentUICulture.Name;
+				if (n != "zh" && !n.StartsWith("zh-")) return SystemLanguage.Unknown;
+				return n.Contains("Hant") || n.EndsWith("TW") || n.EndsWith("HK") || n.EndsWith("MO") ? SystemLanguage.ChineseTraditional
+					: n == "zh" ? SystemLanguage.Chinese : SystemLanguage.ChineseSimplified;
 			}
 		}
 	}
