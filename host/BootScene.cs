@@ -39,7 +39,7 @@ public static class BootScene
         }
 
         LoadingUI loading = PlayerLoop.Prefab("LoadingUI").AddComponent<LoadingUI>();
-        Kit.Vis(loading, out loading.VisibleRoot);
+        Kit.Vis(loading, out loading.VisibleRoot, false, 50);
         res.LoadingUiPrefab = loading.gameObject;
 
         AchievementReachUI reach = PlayerLoop.Prefab("AchievementReachUI").AddComponent<AchievementReachUI>();
@@ -56,7 +56,7 @@ public static class BootScene
     static GameObject _Store()
     {
         StoreUI ui = PlayerLoop.Prefab("StoreUI").AddComponent<StoreUI>();
-        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true, 30);
         ui.DiamondLabel = Kit.Make<UILabel>("DiamondLabel", v);
         ui.TipLabel = Kit.Make<UILabel>("TipLabel", v);
         ui.SV = Kit.Make<UIScrollView>("SV", v);
@@ -64,7 +64,7 @@ public static class BootScene
         StoreItem item = PlayerLoop.Prefab("StoreItem").AddComponent<StoreItem>();
         item.FrontLabel = Kit.Make<UILabel>("FrontLabel", item);
         item.BackLabel = Kit.Make<UILabel>("BackLabel", item);
-        item.BuyBtn = Kit.Make<UIButton>("BuyBtn", item);
+        item.BuyBtn = Kit.Button(Kit.Obj("BuyBtn", item), item, "Click").GetComponent<UIButton>();
         ui.GoldPlusPos = Kit.Obj("GoldPlusPos", v);
         ui.GoldPlusPrefab = Kit.GoldPlusPrefab();
         GameObject p = item.gameObject;
@@ -76,15 +76,15 @@ public static class BootScene
     static GameObject _MsgBox()
     {
         MsgBoxUI ui = PlayerLoop.Prefab("MsgBoxUI").AddComponent<MsgBoxUI>();
-        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true);
+        Transform v = Kit.Vis(ui, out ui.VisibleRoot, true, 40);
         ui.TextLabel = Kit.Make<UILabel>("TextLabel", v);
         ui.PageLabel = Kit.Make<UILabel>("PageLabel", v);
-        ui.OkBtn = Kit.Obj("OkBtn", v);
-        ui.CancelBtn = Kit.Obj("CancelBtn", v);
-        ui.StoreBtn = Kit.Obj("StoreBtn", v);
-        ui.AdBtn = Kit.Obj("AdBtn", v);
-        ui.NextBtn = Kit.Obj("NextBtn", v);
-        ui.CloseBtn = Kit.Obj("CloseBtn", v);
+        ui.OkBtn = Kit.Button(Kit.Obj("OkBtn", v), ui, "OnOk");
+        ui.CancelBtn = Kit.Button(Kit.Obj("CancelBtn", v), ui, "OnCancel");
+        ui.StoreBtn = Kit.Button(Kit.Obj("StoreBtn", v), ui, "OnStore");
+        ui.AdBtn = Kit.Button(Kit.Obj("AdBtn", v), ui, "OnAd");
+        ui.NextBtn = Kit.Button(Kit.Obj("NextBtn", v), ui, "OnNext");
+        ui.CloseBtn = Kit.Button(Kit.Obj("CloseBtn", v), ui, "OnClose");
         ui.ChapRoot = Kit.Obj("ChapRoot", v);
         ui.ChapSpriteArr = new UISprite[5];
         for (int i = 0; i < 5; i++)

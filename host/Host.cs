@@ -73,24 +73,30 @@ public static class Host
         }
     }
 
-    /// <summary>Active objects under go, depth-first in scene order.</summary>
-    static IEnumerable<GameObject> _Walk(GameObject go)
+    /// <summary>Active objects under go (all of them if all), depth-first in scene order, which is drawing order.</summary>
+    static IEnumerable<GameObject> _Walk(GameObject go, bool all = false)
     {
-        if (!go.activeInHierarchy) yield break;
+        if (!all && !go.activeInHierarchy) yield break;
         yield return go;
         for (int i = 0; i < go.transform.childCount; i++)
         {
-            foreach (GameObject c in _Walk(go.transform.GetChild(i).gameObject)) yield return c;
+            foreach (GameObject c in _Walk(go.transform.GetChild(i).gameObject, all)) yield return c;
         }
     }
 
-    /// <summary>OBJ[i]: the i-th (from 0) active object named OBJ or carrying a component of type OBJ.</summary>
-    static GameObject _Find(string spec, out string name)
+    /// <summary>What is on screen: the objects under the UI Roots (all of them if all, else the active ones).</summary>
+    static List<GameObject> _Screen(bool all = false)
+    {
+        return PlayerLoop.Roots.Where(r => r.GetComponent<UIRoot>() != null).SelectMany(r => _Walk(r, all)).ToList();
+    }
+
+    /// <summary>OBJ[i]: the i-th (from 0) active object named OBJ or carrying a component of type OBJ; on screen only for call and set.</summary>
+    static GameObject _Find(string spec, out string name, bool onScreen = true)
     {
         Match m = Regex.Match(spec, @"^(.*)\[(\d+)\]$");
         name = m.Success ? m.Groups[1].Value : spec;
         string n = name;
-        return PlayerLoop.Roots.SelectMany(_Walk)
+        return (onScreen ? _Screen() : PlayerLoop.Roots.SelectMany(r => _Walk(r)))
             .Where(go => go.name == n || go.GetComponents<Component>().Any(c => c.GetType().Name == n))
             .Skip(m.Success ? int.Parse(m.Groups[2].Value) : 0).FirstOrDefault();
     }
@@ -121,7 +127,10 @@ public static class Host
         }
     }
 
-    /// <summary>call OBJ METHOD [ARG...], as an NGUI button's delegate does, then one frame.</summary>
+    /// <summary>
+    /// call OBJ METHOD [ARG...], as an NGUI button's delegate does, then one frame. A method that buttons call is
+    /// reached only as the tap of one of them; any other call is a tap on OBJ and the objects handed in.
+    /// </summary>
     static void _Call(string[] w)
     {
         GameObject go = _Find(w[1], out string name);
@@ -133,13 +142,18 @@ public static class Host
         int n = w.Length - 3;
         foreach (Component c in _Comps(go, name))
         {
-            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == w[2]))
+            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == w[2] && !m.IsSpecialName))
             {
                 ParameterInfo[] ps = m.GetParameters();
                 if (ps.Length < n || ps.Skip(n).Any(p => !p.HasDefaultValue)) continue;
                 object[] args = ps.Select((p, i) => i < n ? _Convert(w[3 + i], p.ParameterType) : p.DefaultValue).ToArray();
                 if (args.Contains(Bad)) continue;
-                GameObject shut = args.Prepend(go).Select(a => a as GameObject ?? (a as Component)?.gameObject).FirstOrDefault(_Untappable);
+                List<GameObject> shown = _Screen();
+                UIButton[] btns = _Screen(true).SelectMany(o => o.GetComponents<UIButton>())
+                    .Where(b => b.onClick.Exists(d => d.target == c && d.methodName == m.Name)).ToArray();
+                UIButton btn = btns.FirstOrDefault(b => !_Untappable(b.gameObject, shown)) ?? btns.FirstOrDefault();
+                GameObject shut = (btn != null ? new object[] { btn } : args.Prepend(go))
+                    .Select(a => a as GameObject ?? (a as Component)?.gameObject).FirstOrDefault(o => _Untappable(o, shown));
                 if (shut != null)
                 {
                     _Print("error: " + shut.name + " takes no tap now");
@@ -147,11 +161,11 @@ public static class Host
                 }
                 try
                 {
-                    m.Invoke(c, args);
+                    if (btn != null) btn.OnClick(); else m.Invoke(c, args);
                 }
-                catch (TargetInvocationException e)
+                catch (Exception e)
                 {
-                    Debug.LogException(e.InnerException);
+                    Debug.LogException(e is TargetInvocationException t ? t.InnerException : e);
                 }
                 _Frames(1);
                 return;
@@ -160,15 +174,51 @@ public static class Host
         _Print("error: no method " + w[2] + "(" + n + " args) on " + w[1]);
     }
 
-    /// <summary>A tap doesn't reach an object whose nearest collider (itself or a parent's) is off.</summary>
-    static bool _Untappable(GameObject go)
+    /// <summary>
+    /// A tap reaches go only where a finger could: go is shown on a shown screen, its own button and nearest collider
+    /// are on, and no lock (a collider that nothing handles, drawn after go among its parent's children: a Block,
+    /// WaitProcessing) or screen opened on top (its Background on a panel of a higher depth) takes the tap first.
+    /// </summary>
+    static bool _Untappable(GameObject go, List<GameObject> shown)
     {
-        for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
-        {
-            BoxCollider box = t.GetComponent<BoxCollider>();
-            if (box != null) return !box.enabled;
-        }
-        return false;
+        if (go == null) return false;
+        int at = shown.IndexOf(go);
+        if (at < 0) return true;
+        GameObject screen = _VisibleRoot(go);
+        UIButton btn = go.GetComponent<UIButton>();
+        BoxCollider box = _Up(go.transform).Select(t => t.GetComponent<BoxCollider>()).FirstOrDefault(b => b != null);
+        if (screen != null && !screen.activeSelf || btn != null && !btn.enabled || box != null && !box.enabled) return true;
+        int depth = _Depth(go);
+        return shown.Where((o, i) => o != go && _Overlay(o)
+            && (i > at && _Up(go.transform).Contains(o.transform.parent) || _Depth(o) > depth)).Any();
+    }
+
+    /// <summary>t and its parents.</summary>
+    static IEnumerable<Transform> _Up(Transform t)
+    {
+        for (; t != null; t = t.parent) yield return t;
+    }
+
+    /// <summary>A shown collider that nothing handles: it takes the taps of what it covers.</summary>
+    static bool _Overlay(GameObject o)
+    {
+        BoxCollider box = o.GetComponent<BoxCollider>();
+        return box != null && box.enabled && !o.GetComponents<MonoBehaviour>().Any(c => c is UIButton || c.GetType().Assembly == typeof(BaseUI).Assembly);
+    }
+
+    /// <summary>The VisibleRoot of go's screen (the nearest object up from go whose script has one), or null.</summary>
+    static GameObject _VisibleRoot(GameObject go)
+    {
+        return _Up(go.transform).Select(t => t.gameObject.GetComponents<MonoBehaviour>()
+            .Select(c => c.GetType().GetField("VisibleRoot")?.GetValue(c) as GameObject).FirstOrDefault(v => v != null))
+            .FirstOrDefault(v => v != null);
+    }
+
+    /// <summary>The depth of the panel of go's screen (its VisibleRoot's UIPanel); 0 when it has none.</summary>
+    static int _Depth(GameObject go)
+    {
+        UIPanel p = _VisibleRoot(go)?.GetComponent<UIPanel>();
+        return p == null ? 0 : p.depth;
     }
 
     /// <summary>set OBJ MEMBER VALUE: a field or property of one of the object's components.</summary>
@@ -178,12 +228,6 @@ public static class Host
         if (go == null)
         {
             _Print("error: no object " + w[1]);
-            return;
-        }
-        // the product's own checks (debug switches, the purchased unlock) stay as the game sets them
-        if (w[2] == "IsDebug" || w[2] == "IsAutoPlay" || w[2] == "IsUnlockAllCard")
-        {
-            _Print("error: " + w[2] + " is not set from here");
             return;
         }
         foreach (Component c in _Comps(go, name))
@@ -213,13 +257,13 @@ public static class Host
     /// <summary>One line per active object under OBJ (or the scene): indented name, label text, sprite name, slider value.</summary>
     static void _Show(string spec)
     {
-        GameObject top = spec == null ? null : _Find(spec, out _);
+        GameObject top = spec == null ? null : _Find(spec, out _, false);
         if (spec != null && top == null)
         {
             _Print("error: no object " + spec);
             return;
         }
-        foreach (GameObject o in (top == null ? PlayerLoop.Roots : new[] { top }).SelectMany(_Walk).ToArray())
+        foreach (GameObject o in (top == null ? PlayerLoop.Roots : new[] { top }).SelectMany(r => _Walk(r)).ToArray())
         {
             int d = 0;
             for (Transform t = o.transform; t.gameObject != top && t.parent != null; t = t.parent) d++;

@@ -41,8 +41,12 @@ static class Kit
         return t;
     }
 
-    /// <summary>A screen's VisibleRoot child, hidden until the screen shows it; fade: a UIPanel that a still TweenAlpha fades in from 0 over 0.3 s.</summary>
-    public static Transform Vis(Component ui, out GameObject visibleRoot, bool fade = false)
+    /// <summary>
+    /// A screen's VisibleRoot child, hidden until the screen shows it; fade: a UIPanel that a still TweenAlpha fades in
+    /// from 0 over 0.3 s; over: the panel's depth for a screen opened over others, whose Background (a collider under
+    /// its widgets) takes the taps meant for the screens below.
+    /// </summary>
+    public static Transform Vis(Component ui, out GameObject visibleRoot, bool fade = false, int over = 0)
     {
         visibleRoot = Off(Obj("VisibleRoot", ui));
         if (fade)
@@ -51,7 +55,30 @@ static class Kit
             ta.from = 0f;
             ta.duration = 0.3f;
         }
+        if (over > 0)
+        {
+            (visibleRoot.GetComponent<UIPanel>() ?? visibleRoot.AddComponent<UIPanel>()).depth = over;
+            Make<BoxCollider>("Background", visibleRoot.transform);
+        }
         return visibleRoot.transform;
+    }
+
+    /// <summary>A lock: an object whose collider takes the taps meant for its parent while it shows.</summary>
+    public static GameObject Lock(string name, Component parent)
+    {
+        return Make<BoxCollider>(name, parent).gameObject;
+    }
+
+    /// <summary>go as a button: a collider and a UIButton whose tap calls target's methods in turn.</summary>
+    public static GameObject Button(GameObject go, MonoBehaviour target, params string[] methods)
+    {
+        go.AddComponent<BoxCollider>();
+        UIButton b = go.AddComponent<UIButton>();
+        foreach (string m in methods)
+        {
+            b.onClick.Add(new EventDelegate(target, m));
+        }
+        return go;
     }
 
     /// <summary>The "+N diamonds" effect prefab, its number in Label01.</summary>
@@ -62,9 +89,9 @@ static class Kit
         return gp.gameObject;
     }
 
-    /// <summary>A tween's onFinished wired in the inspector to target.method.</summary>
-    public static void OnFinished(UITweener tween, MonoBehaviour target, string method)
+    /// <summary>A tween's onFinished wired in the inspector to target.method(parameter).</summary>
+    public static void OnFinished(UITweener tween, MonoBehaviour target, string method, Object parameter = null)
     {
-        EventDelegate.Add(tween.onFinished, new EventDelegate(target, method));
+        EventDelegate.Add(tween.onFinished, new EventDelegate(target, method, parameter));
     }
 }

@@ -14,7 +14,7 @@ public static class LevelScene
         Transform v = Kit.Vis(block, out block.VisibleRoot);
         v.gameObject.AddComponent<UIPanel>();
         block.Grid = Kit.Make<UIGrid>("Grid", v);
-        block.WaitProcessing = Kit.Off(Kit.Obj("WaitProcessing", v));
+        block.WaitProcessing = Kit.Off(Kit.Lock("WaitProcessing", v));
         block.ComboPanel = Kit.Obj("ComboPanel", v);
         block.LinkFxPanel = Kit.Obj("LinkFxPanel", v);
         block.PicBlockItemPrefab = _Tile();
@@ -38,33 +38,36 @@ public static class LevelScene
         Kit.Tw<TweenScale>(st.DiamondLabel);
         st.TipLabel = Kit.Make<UILabel>("TipLabel", v);
         Kit.Tw<TweenScale>(st.TipLabel);
-        st.DiamondPlusFxParent = st.TipPlusFxParent = v.gameObject;
+        Kit.Button(Kit.Obj("HintBtn", v), st, "OnAutoLink", "OnUpdateTip");
+        // the treasure's "+N" effects land on the bar's own object: a hidden VisibleRoot must not hide them
+        st.DiamondPlusFxParent = st.TipPlusFxParent = st.gameObject;
         st.DiamondPlusFxPrefab = _LabelFx("DiamondPlusFx");
         st.TipPlusFxPrefab = _LabelFx("TipPlusFx");
 
-        _Win(root);
+        _Win(root, st);
         LevelLoseUI lose = Kit.Make<LevelLoseUI>(root);
-        Kit.Vis(lose, out lose.VisibleRoot);
+        Kit.Vis(lose, out lose.VisibleRoot, false, 10);
         LevelPauseUI pause = Kit.Make<LevelPauseUI>(root);
-        v = Kit.Vis(pause, out pause.VisibleRoot);
+        v = Kit.Vis(pause, out pause.VisibleRoot, false, 10);
         pause.TotalVolumeSlider = Kit.Make<UISlider>("TotalVolumeSlider", v);
         pause.BgMusicSlider = Kit.Make<UISlider>("BgMusicSlider", v);
         LevelHelpUI help = Kit.Make<LevelHelpUI>(root);
-        v = Kit.Vis(help, out help.VisibleRoot);
+        v = Kit.Vis(help, out help.VisibleRoot, false, 10);
         help.Obj1 = Kit.Make<TweenAlpha>("Obj1", v).gameObject;
         help.Obj2 = Kit.Off(Kit.Make<TweenAlpha>("Obj2", v).gameObject);
         help.Obj3 = Kit.Off(Kit.Make<TweenAlpha>("Obj3", v).gameObject);
         LevelQuitUI quit = Kit.Make<LevelQuitUI>(root);
-        Kit.Vis(quit, out quit.VisibleRoot);
+        Kit.Vis(quit, out quit.VisibleRoot, false, 10);
     }
 
-    static void _Win(UIRoot root)
+    static void _Win(UIRoot root, LevelStatusUI st)
     {
         LevelWinUI win = Kit.Make<LevelWinUI>(root);
-        Transform v = Kit.Vis(win, out win.VisibleRoot);
+        Transform v = Kit.Vis(win, out win.VisibleRoot, false, 10);
         win.FxCamera = Kit.Obj("FxCamera", v);
         win.Fx_Panels = Kit.Obj("Fx_Panels", v);
         Transform p1 = Part(out win.Part1, "Part1", v, true);
+        Kit.Button(win.Part1, win, "ChangePart");
         win.WinFX_PreFabs = new[] { PlayerLoop.Prefab("WinFx1"), PlayerLoop.Prefab("WinFx2"), PlayerLoop.Prefab("WinFx3") };
         win.Labels = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -79,15 +82,15 @@ public static class LevelScene
         Kit.OnFinished(win.Part1.GetComponent<TweenAlpha>(), win, "SetWinFx");
 
         Transform p2 = Part(out win.Part2, "Part2", v, false);
-        win.Part2.AddComponent<BoxCollider>().enabled = false;
-        win.Treasure = Kit.Make<BoxCollider>("Treasure", p2).gameObject;
+        Kit.Button(win.Part2, win, "ChangePart").GetComponent<BoxCollider>().enabled = false;
+        win.Treasure = Kit.Button(Kit.Obj("Treasure", p2), win, "OnTreasureClick");
         win.TreasureTop = Kit.Make<Animator>("TreasureTop", win.Treasure.transform).gameObject;
         win.TreasureBody = Kit.Make<Animator>("TreasureBody", win.Treasure.transform).gameObject;
         win.TreasureLight = Kit.Obj("TreasureLight", p2);
         win.Gold_PreFab = PlayerLoop.Prefab("Gold");
         win.Tip_PreFab = PlayerLoop.Prefab("Tip");
-        win.TreasureGoldFxPrefab = PlayerLoop.Prefab("TreasureGoldFx");
-        win.TreasureHintFxPrefab = PlayerLoop.Prefab("TreasureHintFx");
+        win.TreasureGoldFxPrefab = _FlyFx("TreasureGoldFx", st, "Plus_Gold");
+        win.TreasureHintFxPrefab = _FlyFx("TreasureHintFx", st, "Plus_Tip");
 
         Transform p3 = Part(out win.Part3_NormalMode, "Part3_NormalMode", v, false);
         win.HiraWordSprite = Kit.Make<UISprite>("HiraWordSprite", p3);
@@ -118,6 +121,7 @@ public static class LevelScene
     {
         PicBlockItem pb = PlayerLoop.Prefab("PicBlockItem").AddComponent<PicBlockItem>();
         pb.Collider = pb.gameObject.AddComponent<BoxCollider>();
+        pb.Collider.enabled = false;
         pb.RandomTR = Kit.Tw<TweenRotation>(pb);
         pb.RandomTR.duration = 0.3f;
         Kit.OnFinished(pb.RandomTR, pb, "OnRandomAnimEnd");
@@ -142,11 +146,21 @@ public static class LevelScene
         return pb.gameObject;
     }
 
+    // A treasure's reward flying to the status bar, where its tween's end calls method(itself).
+    static GameObject _FlyFx(string name, LevelStatusUI st, string method)
+    {
+        GameObject go = PlayerLoop.Prefab(name);
+        Kit.OnFinished(Kit.Tw<TweenPosition>(go.transform, true), st, method, go);
+        go.AddComponent<DestorySelf>().lifeTime = 2f;
+        return go;
+    }
+
     // A "+N" effect that LevelStatusUI writes into through GetComponentInChildren<UILabel>.
     static GameObject _LabelFx(string name)
     {
         GameObject go = PlayerLoop.Prefab(name);
         Kit.Make<UILabel>("Label", go.transform);
+        go.AddComponent<DestorySelf>().lifeTime = 1f;
         return go;
     }
 

@@ -21,9 +21,12 @@ public static class MenuScene
         {
             menu.AnimObjArr[i] = Kit.Tw<TweenAlpha>(Kit.Obj(btns[i] + "Btn", v).transform).gameObject;
         }
-        menu.ExamBlock = Kit.Obj("ExamBlock", menu.AnimObjArr[1].transform);
-        menu.TotalExamBlock = Kit.Obj("TotalExamBlock", menu.AnimObjArr[2].transform);
-        menu.TwoPlayerExamBlock = Kit.Obj("TwoPlayerExamBlock", menu.AnimObjArr[3].transform);
+        Kit.Button(menu.AnimObjArr[1], menu, "OnExam");
+        Kit.Button(menu.AnimObjArr[2], menu, "OnTotalExam");
+        Kit.Button(menu.AnimObjArr[3], menu, "OnTwoPlayerExam");
+        menu.ExamBlock = Kit.Lock("ExamBlock", menu.AnimObjArr[1].transform);
+        menu.TotalExamBlock = Kit.Lock("TotalExamBlock", menu.AnimObjArr[2].transform);
+        menu.TwoPlayerExamBlock = Kit.Lock("TwoPlayerExamBlock", menu.AnimObjArr[3].transform);
         menu.GalleryNewIcon = Kit.Off(Kit.Obj("GalleryNewIcon", menu.AnimObjArr[4].transform));
 
         SetLangUI lang = Kit.Make<SetLangUI>(root);
@@ -41,7 +44,7 @@ public static class MenuScene
         exam.Table = Kit.Make<UITable>("Table", Kit.Vis(exam, out exam.VisibleRoot, true));
         ExamTowerItem ei = PlayerLoop.Prefab("ExamTowerItem").AddComponent<ExamTowerItem>();
         ei.gameObject.AddComponent<UIWidget>();
-        ei.Block = Kit.Obj("Block", ei);
+        ei.Block = Kit.Lock("Block", ei);
         ei.Item = Kit.Obj("Item", ei);
         ei.Chap_number = Kit.Make<UILabel>("Chap_number", ei.Item.transform);
         ei.Locker = Kit.Obj("Locker", ei);
@@ -55,7 +58,7 @@ public static class MenuScene
         OptionCreditUI credit = Kit.Make<OptionCreditUI>(root);
         Kit.Vis(credit, out credit.VisibleRoot);
         ExitGameUI exit = Kit.Make<ExitGameUI>(root);
-        Kit.Vis(exit, out exit.VisibleRoot);
+        Kit.Vis(exit, out exit.VisibleRoot, false, 10);
     }
 
     // The level map: a chapter row (LevelTowerChapItem) and its 10 levels (LevelTowerLvItem) per chapter.
@@ -71,7 +74,7 @@ public static class MenuScene
 
         LevelTowerChapItem c = PlayerLoop.Prefab("LevelTowerChapItem").AddComponent<LevelTowerChapItem>();
         c.gameObject.AddComponent<UIWidget>();
-        c.Block = Kit.Obj("Block", c);
+        c.Block = Kit.Lock("Block", c);
         c.Item = Kit.Obj("Item", c);
         c.Chap_number = Kit.Make<UILabel>("Chap_number", c.Item.transform);
         c.CardSpriteArr = new UISprite[5];
@@ -80,7 +83,7 @@ public static class MenuScene
             c.CardSpriteArr[i] = Kit.Make<UISprite>("CardSprite", c.Item.transform);
         }
         c.Locker = Kit.Obj("Locker", c);
-        c.LockSpriteObj = Kit.Obj("LockSpriteObj", c.Locker.transform);
+        c.LockSpriteObj = Kit.Button(Kit.Obj("LockSpriteObj", c.Locker.transform), c, "PressUnlock");
         c.ChapLabel = Kit.Make<UILabel>("ChapLabel", c.Locker.transform);
         c.BackGround = Kit.Make<UISprite>("BackGround", c).gameObject;
         ui.ChapItemPrefab = c.gameObject;
@@ -105,7 +108,7 @@ public static class MenuScene
         {
             Transform lv = Kit.Make<UILabel>("Level (" + (i + 1) + ")", l).transform;
             l.Levels[i] = lv.gameObject;
-            l.Blocks[i] = Kit.Obj("Block", lv);
+            l.Blocks[i] = Kit.Lock("Block", lv);
             l.DiamondBlock[i] = Kit.Obj("DiamondBlock", lv);
             TweenScale ds = Kit.Tw<TweenScale>(Kit.Make<UISprite>("DiamondSprite", l.DiamondBlock[i].transform));
             ds.from = Vector3.zero;
@@ -168,8 +171,8 @@ public static class MenuScene
         a.AchievementName = Kit.Make<UILabel>("AchievementName", a);
         a.Level_UnlockNowNum = Kit.Make<UILabel>("Level_UnlockNowNum", a);
         a.Level_UnlockMaxNum = Kit.Make<UILabel>("Level_UnlockMaxNum", a);
-        a.LockMode = _Mode("LockMode", a);
-        a.UnLockMode = _Mode("UnLockMode", a);
+        a.LockMode = Kit.Button(_Mode("LockMode", a), a, "Click_LockMode");
+        a.UnLockMode = Kit.Button(_Mode("UnLockMode", a), a, "Click_UnLockMode");
         a.Reward_Widget = Kit.Obj("Reward_Widget", a.UnLockMode.transform);
         a.goldText = Kit.Make<UILabel>("goldText", a.Reward_Widget.transform);
         a.Coin_sprite = Kit.Off(Kit.Obj("Coin_sprite", a.Reward_Widget.transform));
@@ -182,12 +185,11 @@ public static class MenuScene
         ui.ItemPrefab = a.gameObject;
     }
 
-    // A row's locked or claimable face: faded in by its TweenAlpha, tapped through its BoxCollider.
+    // A row's locked or claimable face, faded in by its TweenAlpha.
     static GameObject _Mode(string name, Component parent)
     {
         UISprite s = Kit.Make<UISprite>(name, parent);
         Kit.Tw<TweenAlpha>(s).from = 0f;
-        s.gameObject.AddComponent<BoxCollider>();
         return s.gameObject;
     }
 

@@ -859,6 +859,7 @@ public class LevelBlockUI : BaseUI
 			{
 				mCardBlock[mClick[i] / WIDTH, mClick[i] % WIDTH].Reset();
 			}
+			mClick.Clear();
 		}
 	}
 

@@ -50,6 +50,22 @@ public class RewardAdmob : MonoBehaviour
     {
         RecordMgr.Instance.Diamond += RewardDiamond;
         GaMgr.Instance.LogEvent("廣告", "獎勵廣告", "增加鑽石", RewardDiamond, true);
+
+        // 開著的商店或關卡地圖立刻顯示新的鑽石數
+        foreach (var store in FindObjectsOfType<StoreUI>())
+        {
+            if (store.VisibleRoot.activeSelf)
+            {
+                store.Refresh();
+                store.ShowGoldFx(RewardDiamond);
+            }
+        }
+        var tower = LevelTowerUI.Instance;
+        if (tower != null && tower.Visible)
+        {
+            tower.DiamondLabel.text = RecordMgr.Instance.Diamond.ToString();
+            tower.ShowGoldFx(RewardDiamond);
+        }
     }
 
     private void _Show()

@@ -119,6 +119,22 @@ public class ExamTests
         Assert.Equal(23.7f, R.ExamTotalTime, 0.01f);
     }
 
+    // The menu's lock over the review exam takes its tap until 11 words are collected.
+    [Fact]
+    public void ReviewExamLockTakesItsTapUntilElevenWordsAreCollected()
+    {
+        using Play play = new Play();
+        foreach (string w in "a i u e o ka ki ku ke ko".Split(' '))
+        {
+            RecordMgr.AddWord(w);
+        }
+        play.Run("call MenuUI OnOption", "wait 1", "call OptionUI OnBack", "wait 1");
+        Assert.Contains("TotalExamBtn takes no tap now", play.Run("call MenuUI OnTotalExam"));
+        RecordMgr.AddWord("sa");
+        play.Run("call MenuUI OnOption", "wait 1", "call OptionUI OnBack", "wait 1", "call MenuUI OnTotalExam", "wait 0.2");
+        Assert.Equal("NewExamLevel_NGUI", SceneManager.GetActiveScene().name);
+    }
+
     [Fact]
     public void ReviewExamAsksTwentyWordsOfTheCollection()
     {

@@ -10,11 +10,15 @@ using Xunit;
 // level 1-1 has its 8 tiles at 26-29 and 50-53, everything else blank, so any equal pair there links.
 public class LevelTests
 {
-    // A new player (prepare: more of the record) starts level lv of chapter chap, the highest one reached, from the map.
+    // A new player who cleared the levels before lv of chapter chap (prepare: more of the record) starts it from the map.
     static Play Enter(int chap = 1, int lv = 1, Action prepare = null)
     {
         Play play = new Play();
-        RecordMgr.GetLvData(chap, lv, true);
+        RecordMgr.GetChapData(chap, true);
+        for (int i = 1; i < lv; i++)
+        {
+            RecordMgr.GetLvData(chap, i, true).IsClearStage = true;
+        }
         Play.Record.LastChap = chap;
         prepare?.Invoke();
         play.Run("wait 1", "call MenuUI OnStartGame", "wait 1", "call SetLangUI OnSetLang WordBtn1", "call SetLangUI OnNext", "wait 2",
@@ -40,11 +44,20 @@ public class LevelTests
         }
     }
 
-    static void Put(Play play, string sprite, params int[] ids)
+    // Deals sprite to the tiles ids as the board does: a word or special tile takes taps, a blank or an obstacle none.
+    static void Put(string sprite, params int[] ids)
     {
         foreach (int i in ids)
         {
-            play.Run($"set PicBlockItem[{i}] SpriteName {sprite}");
+            if (sprite == "空白" || sprite == "障礙")
+            {
+                Tiles[i].SpriteName = sprite;
+                Tiles[i].Collider.enabled = false;
+            }
+            else
+            {
+                Tiles[i].SetData(sprite, Tiles[i].Id);
+            }
         }
     }
 
@@ -114,6 +127,7 @@ public class LevelTests
         Assert.DoesNotContain("VisibleRoot", play.Run("show LevelBlockUI"));
     }
 
+    // The hint links a and a at 26, 27; the tile chosen before it (53) is let go, so the next tap (52) starts anew.
     [Fact]
     public void AHintSpendsATipToClearAPairAndNeedsOne()
     {
@@ -122,11 +136,17 @@ public class LevelTests
         play.Run("call LevelStatusUI OnAutoLink");
         Assert.Equal(8, Words.Length);
         Assert.Equal(0, Play.Record.HintCount);
-        play.Run("set RecordMgr Tip 2", "call LevelStatusUI OnAutoLink");
-        Assert.Equal(6, Words.Length);
+        Play.Record.Tip = 2;
+        Put("hira_a", 26, 27);
+        Put("hira_i", 28, 29, 50, 51, 52, 53);
+        Tap(play, 53);
+        Assert.Contains("TipLabel \"1\"", play.Run("call LevelStatusUI OnAutoLink", "show TipLabel"));
+        Assert.Equal(new[] { "空白", "空白" }, new[] { 26, 27 }.Select(i => Tiles[i].SpriteName));
         Assert.Equal("DoReMi0", Notes(play));
         Assert.Equal(1, Play.Record.Tip);
         Assert.Equal(1, Play.Record.HintCount);
+        Tap(play, 52);
+        Assert.Equal(6, Words.Length);
     }
 
     [Fact]
@@ -162,7 +182,11 @@ public class LevelTests
         using Play play = Enter();
         Win(play);
         Assert.Contains("Treasure", play.Run("call LevelWinUI ChangePart", "wait 2", "show LevelWinUI"));
+        Assert.Contains("DiamondLabel \"0\"\n    TipLabel \"0\"", play.Run("show LevelStatusUI"));
         play.Run("call LevelWinUI OnTreasureClick");
+        // the rewards fly from the treasure to the bar, which counts them up and shows "+N"
+        string bar = play.Run("wait 2.6", "show LevelStatusUI");
+        Assert.Matches("DiamondLabel \"3\"\n    TipLabel \"1\"\n(.|\n)*DiamondPlusFx\n    Label \"3\"\n(.|\n)*TipPlusFx\n    Label \"1\"", bar);
         CLvData lv = RecordMgr.GetLvData(1, 1, false);
         string w = LevelWinUI.Instance.TeachingWord;
         Assert.Equal((3, 1, 1, 1), (Play.Record.Diamond, Play.Record.Tip, lv.PassNum, Play.Record.WinPassCount));
@@ -174,7 +198,7 @@ public class LevelTests
         Assert.Contains("NewSpriteObj", part3);
         Assert.True(RecordMgr.IsNewWord(w));
 
-        string bar = play.Run("call LevelWinUI OnNext", "wait 2", "show LevelStatusUI");
+        bar = play.Run("call LevelWinUI OnNext", "wait 2", "show LevelStatusUI");
         Assert.Equal((2, 2), (Gd.Lv, Play.Record.Lv));
         Assert.Contains("LevelLabel \"2\"\n    DiamondLabel \"3\"\n    TipLabel \"1\"", bar);
         Assert.Equal(8, Words.Count(n => n == "hira_e" || n == "hira_u"));
@@ -199,13 +223,16 @@ public class LevelTests
 
         string help = play.Run("call LevelStatusUI OnHelp", "show LevelHelpUI", "call LevelHelpUI OnStory02", "show LevelHelpUI",
             "call LevelHelpUI OnStory03", "show LevelHelpUI", "key Escape", "show LevelHelpUI");
-        Assert.Matches(@"^LevelHelpUI\n  VisibleRoot\n    Obj1\nLevelHelpUI\n  VisibleRoot\n    Obj2\nLevelHelpUI\n  VisibleRoot\n    Obj3\nLevelHelpUI\n$", help);
+        Assert.Matches(@"^(LevelHelpUI\n  VisibleRoot\n    Background\n    Obj\d\n){3}LevelHelpUI\n$", help);
+        Assert.Equal(new[] { "1", "2", "3" }, Regex.Matches(help, @"Obj(\d)").Select(m => m.Groups[1].Value));
         Assert.Equal(1f, Time.timeScale);
 
-        play.Run("set RecordMgr Diamond 7", "call LevelStatusUI OnStore", "wait 1");
+        Play.Record.Diamond = 7;
+        play.Run("call LevelStatusUI OnStore", "wait 1");
         Assert.True(Gd.OnStore);
-        // the store's first opening also shows the support note, which Escape closes
-        Assert.Contains("DiamondLabel \"7\"", play.Run("call StoreUI OnBack", "wait 1", "key Escape", "show LevelStatusUI"));
+        // the store's first opening also shows the support note over it, which Escape closes
+        Assert.Contains("StoreUI takes no tap now", play.Run("call StoreUI OnBack"));
+        Assert.Contains("DiamondLabel \"7\"", play.Run("key Escape", "wait 1", "call StoreUI OnBack", "wait 1", "show LevelStatusUI"));
         Assert.False(Gd.OnStore);
 
         Assert.Contains("VisibleRoot", play.Run("key Escape", "show LevelQuitUI"));
@@ -259,17 +286,17 @@ public class LevelTests
     public void PairsThatAreUnequalNeedThreeTurnsOrAreBlockedAreRefused()
     {
         using Play play = Enter();
-        Put(play, "hira_u", 27, 44);
-        Put(play, "障礙", 35, 36, 43);
+        Put("hira_u", 27, 44);
+        Put("障礙", 35, 36, 43);
         string other = Tiles[26].SpriteName;
         play.ClearLog();
         Tap(play, 26, 27, 44);
-        Put(play, "障礙", 45);
-        Put(play, "hira_u", 46);
+        Put("障礙", 45);
+        Put("hira_u", 46);
         Tap(play, 46);
         Assert.Equal(new[] { other, "hira_u", "hira_u", "hira_u" }, new[] { 26, 27, 44, 46 }.Select(i => Tiles[i].SpriteName));
         Assert.Equal("", Notes(play));
-        Put(play, "空白", 45);
+        Put("空白", 45);
         Tap(play, 44);
         Assert.Equal(new[] { "hira_u", "空白", "空白" }, new[] { 27, 44, 46 }.Select(i => Tiles[i].SpriteName));
         Assert.Equal("DoReMi0", Notes(play));
@@ -326,7 +353,8 @@ public class LevelTests
     {
         using Play play = Enter(1, 5);
         int[] had = Enumerable.Range(0, 80).Where(i => Tiles[i].SpriteName != "空白").ToArray();
-        play.Run("set RecordMgr Tip 1", "call LevelStatusUI OnAutoLink", "wait 19");
+        Play.Record.Tip = 1;
+        play.Run("call LevelStatusUI OnAutoLink", "wait 19");
         int[] p = had.Where(i => Tiles[i].SpriteName == "空白").ToArray();
         Assert.Equal(2, p.Length);
         play.Run("wait 1.5");
@@ -339,7 +367,7 @@ public class LevelTests
     public void SpecialTilesClearThreePairsMoveTheTilesAndShuffle()
     {
         using Play play = Enter();
-        Put(play, "三連消牌", 19, 20);
+        Put("三連消牌", 19, 20);
         play.ClearLog();
         Tap(play, 19, 20);
         play.Run("wait 2");
@@ -348,7 +376,7 @@ public class LevelTests
         Assert.Equal((0, 0), (Play.Record.Tip, Play.Record.HintCount));
 
         var rows = Enumerable.Range(0, 10).Select(y => Enumerable.Range(1, 6).Select(x => Tiles[8 * y + x].SpriteName).Where(n => n.Contains('_')).ToList()).ToList();
-        Put(play, "左方向牌", 11, 12);
+        Put("左方向牌", 11, 12);
         Tap(play, 11, 12);
         play.Run("wait 1");
         for (int y = 0; y < 10; y++)
@@ -357,7 +385,7 @@ public class LevelTests
         }
 
         string[] left = Words;
-        Put(play, "重置牌", 59, 60);
+        Put("重置牌", 59, 60);
         Tap(play, 59, 60);
         play.Run("wait 0.7");
         Assert.True(LevelBlockUI.Instance.IsBusy);
@@ -375,9 +403,9 @@ public class LevelTests
         Link(play);
         Link(play);
         int[] last = Enumerable.Range(0, 80).Where(i => Tiles[i].SpriteName.Contains('_')).ToArray();
-        Put(play, "障礙", 1, 6, 8, 10, 13, 15, 17, 22);
-        Put(play, "hira_u", 9, 65);
-        Put(play, "hira_e", 14, 70);
+        Put("障礙", 1, 6, 8, 10, 13, 15, 17, 22);
+        Put("hira_u", 9, 65);
+        Put("hira_e", 14, 70);
         Tap(play, last);
         Assert.Equal("hira_e", Tiles[70].SpriteName);
         play.Run("wait 2.5");

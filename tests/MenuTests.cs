@@ -28,7 +28,7 @@ public class MenuTests
         using Play play = new Play();
         Assert.Contains("建立新記錄！", play.Log);
         Assert.Equal(1, Assert.Single(RecordMgr.RData.ChapInfo.ChapDataList).Chap);
-        play.Run("set RecordMgr Diamond 7");
+        R.Diamond = 7;
         Assert.Contains("\"Diamond\": 7,", MyStringApi.Decrypt(RecordFile(play)));
         using Play again = new Play(play.Dir);
         Assert.Contains("讀取加密記錄成功！", again.Log);
@@ -42,7 +42,8 @@ public class MenuTests
         Assert.Contains("讀取記錄成功！", play.Log);
         Assert.Equal(2, R.Diamond);
         Assert.DoesNotContain("TextLabel", play.Run("show MsgBoxUI"));
-        play.Run("set RecordMgr IsSaveEncrypt false", "set RecordMgr Diamond 8");
+        R.IsSaveEncrypt = false;
+        R.Diamond = 8;
         Assert.StartsWith("{", RecordFile(play));
         using Play again = new Play(play.Dir);
         Assert.Contains("讀取記錄成功！", again.Log);
@@ -99,12 +100,11 @@ public class MenuTests
         Assert.Contains("\"Unlock the mixed mode for 30 diamonds?\"", play.Run("call SetLangUI OnSetLang WordBtn3", "show MsgBoxUI"));
         string fail = play.Run("call MsgBoxUI OnOk", "show MsgBoxUI");
         Assert.True(fail.Contains("StoreBtn") && fail.Contains("AdBtn") && fail.Contains("CloseBtn") && !fail.Contains("OkBtn"));
-        play.Run("call MsgBoxUI OnAd", "wait 1");
-        Assert.Equal(1, R.Diamond);
-        play.Run("set RecordMgr Diamond 30", "call SetLangUI OnSetLang WordBtn3", "call MsgBoxUI OnOk");
+        R.Diamond = 30;
+        play.Run("call MsgBoxUI OnClose", "wait 0.5", "call SetLangUI OnSetLang WordBtn3", "call MsgBoxUI OnOk");
         Assert.Contains("Mixed mode unlocked!", play.Run("show MsgBoxUI"));
         Assert.True(R.Diamond == 0 && R.IsUnlockMixMode);
-        Assert.DoesNotContain("LockObj", play.Run("call MsgBoxUI OnOk", "call SetLangUI OnSetLang WordBtn3", "show SetLangUI"));
+        Assert.DoesNotContain("LockObj", play.Run("call MsgBoxUI OnOk", "wait 0.5", "call SetLangUI OnSetLang WordBtn3", "show SetLangUI"));
         Assert.Equal("hira+kata", R.Language);
         play.Run("call SetLangUI OnNext", "wait 1");
         Assert.True(R.IsInitLanguage && LevelTowerUI.Instance.Visible);
@@ -116,7 +116,7 @@ public class MenuTests
         using Play play = new Play();
         string map = play.Run("call MenuUI OnStartGame", "call SetLangUI OnNext", "wait 1", "show LevelTowerUI");
         Assert.True(map.Contains("\"1~10\"") && map.Contains("ChapLabel \"2\""));
-        play.Run("set RecordMgr Diamond 25");
+        R.Diamond = 25;
         string ask = play.Run("call LevelTowerChapItem PressUnlock", "show MsgBoxUI");
         Assert.Contains("\"Unlock chapter 2 for 10 diamonds?\"", ask);
         Assert.Contains("[hira_ka]\n      ChapSprite [hira_ki]\n      ChapSprite [hira_ku]\n      ChapSprite [hira_ke]\n      ChapSprite [hira_ko]", ask);
@@ -127,13 +127,19 @@ public class MenuTests
         Assert.Equal(("LevelGame", 11), (SceneManager.GetActiveScene().name, R.Lv));
     }
 
+    // Short of diamonds, the box offers the store and a rewarded ad; the diamond it brings shows on the map at once.
     [Fact]
-    public void ChapterUnlockNeedsItsFullCost()
+    public void ChapterUnlockNeedsItsFullCostAndAWatchedAdAddsADiamond()
     {
         using Play play = new Play();
-        play.Run("call MenuUI OnStartGame", "call SetLangUI OnNext", "wait 1", "set RecordMgr Diamond 9");
+        play.Run("call MenuUI OnStartGame", "call SetLangUI OnNext", "wait 1");
+        R.Diamond = 9;
         Assert.Contains("StoreBtn", play.Run("call LevelTowerChapItem PressUnlock", "call MsgBoxUI OnOk", "show MsgBoxUI"));
         Assert.True(R.Diamond == 9 && RecordMgr.GetChapData(2) == null);
+        string map = play.Run("call MsgBoxUI OnAd", "wait 1", "show LevelTowerUI");
+        Assert.Contains("AdMob: rewarded video shown", play.Log);
+        Assert.Equal(10, R.Diamond);
+        Assert.Matches("DiamondLabel \"10\"\n(.|\n)*GoldPlus\n        Label01 \" \\+ 1\"", map);
     }
 
     [Fact]
@@ -158,7 +164,8 @@ public class MenuTests
         Assert.DoesNotContain("NewIcon", play.Run("call GalleryItem[0] OnClick", "show GalleryItem[0]"));
         Assert.Empty(RecordMgr.RData.CollectionNewList);
         Assert.Contains("\"Unlock this card for 5 diamonds?\"", play.Run("call GalleryItem[10] OnClick", "show MsgBoxUI"));
-        string g = play.Run("set RecordMgr Diamond 20", "call MsgBoxUI OnOk", "show GalleryUI");
+        R.Diamond = 20;
+        string g = play.Run("call MsgBoxUI OnOk", "show GalleryUI");
         foreach (string s in new[] { "\"11/46\"", "\"さ\"", "\"サ\"", "\"Reading: sa\"", "GalleryItem [hira_sa]" })
         {
             Assert.Contains(s, g);
@@ -172,7 +179,9 @@ public class MenuTests
     public void AchievementReachedShowsPopUpAndClaimGivesStarAndDiamond()
     {
         using Play play = new Play(Old(null, "a\ti\t0", "i\ti\t0", "u\ti\t0", "e\ti\t0"));
-        play.Run("call MenuUI OnGallery", "wait 1", "set RecordMgr Diamond 5", "call GalleryItem[4] OnClick", "call MsgBoxUI OnOk");
+        play.Run("call MenuUI OnGallery", "wait 1");
+        R.Diamond = 5;
+        play.Run("call GalleryItem[4] OnClick", "call MsgBoxUI OnOk");
         Assert.Contains("TextLabel \"Collect 5 words\"", play.Run("show AchievementReachUI"));
         string rows = play.Run("call GalleryUI OnBack", "wait 1", "call MenuUI OnAchievement", "wait 1", "show AchievementUI");
         Assert.True(rows.Contains("AchievementItem_6") && !rows.Contains("AchievementItem_7"));
@@ -191,7 +200,8 @@ public class MenuTests
         Assert.Equal(0.5f, R.TotalVolume);
         play.Run("call OptionUI OnOpenLangUI", "call OptionUI OnChangeLang CnSprite", "wait 1", "call MenuUI OnOption", "wait 1");
         Assert.Contains("LangBtnSprite [簡體中文]", play.Run("show OptionUI"));
-        Assert.Contains("\"要花 20 颗钻石解锁单色模式吗？\"", play.Run("set RecordMgr Diamond 20", "call OptionUI OnMonochromeColor", "show MsgBoxUI"));
+        R.Diamond = 20;
+        Assert.Contains("\"要花 20 颗钻石解锁单色模式吗？\"", play.Run("call OptionUI OnMonochromeColor", "show MsgBoxUI"));
         play.Run("call MsgBoxUI OnOk");
         Assert.True(R.Diamond == 0 && R.IsUnlockMonochromeMode && R.IsMonochromeMode);
         play.Run("call MsgBoxUI OnOk", "wait 1", "call MenuUI OnOption", "wait 1", "call OptionUI OnCredit", "wait 1");

@@ -43,7 +43,8 @@ public class ServiceTests
     static Play Store(int diamond)
     {
         Play play = new Play();
-        play.Run("set RecordMgr Diamond " + diamond, "call MenuUI OnStore", "wait 1", "call MsgBoxUI OnOk", "wait 1");
+        RecordMgr.Instance.Diamond = diamond;
+        play.Run("call MenuUI OnStore", "wait 1", "call MsgBoxUI OnOk", "wait 1");
         return play;
     }
 
@@ -141,14 +142,15 @@ public class ServiceTests
         Assert.Contains(CStringData.GetString("MsgBox_Donate"), box);
         Assert.False(R.IsShowDonate);
         int words = R.CollectionList.Count;
-        play.Run("call MsgBoxUI OnOk", "call StoreItem[0] Click", "wait 1", "call StoreItem[16] Click", "wait 1");
+        play.Run("call MsgBoxUI OnOk", "wait 0.5", "call StoreItem[0] Click", "wait 1", "call StoreItem[16] Click", "wait 1");
         Assert.Contains("Billing: purchase lolj.diamond.01 not paid", play.Log);
         Assert.Contains("Billing: purchase lolj.unlock.allcard not paid", play.Log);
         Assert.Equal(0, R.Diamond);
         Assert.False(R.IsUnlockAllCard);
         Assert.Equal(words, R.CollectionList.Count);
         Assert.Empty(R.StoreBuyHistoryList);
-        play.Run("set RecordMgr Diamond 100", "call StoreItem[3] Click", "wait 1");
+        RecordMgr.Instance.Diamond = 100;
+        play.Run("call StoreItem[3] Click", "wait 1");
         Assert.Contains("DiamondLabel \"95\"", play.Run("show DiamondLabel"));
         Assert.Equal(3, R.Tip);
         play.Run("call StoreItem[5] Click", "call MsgBoxUI OnOk", "call MsgBoxUI OnOk", "wait 1");
@@ -171,7 +173,8 @@ public class ServiceTests
         StoreItem[] all = Object.FindObjectsOfType<StoreItem>();
         Assert.True(all[5].BuyBtn.enabled);
         Assert.False(all[6].BuyBtn.enabled);
-        play.Run("set RecordMgr IsUnlockMixMode true", "set RecordMgr IsRemoveAdmob true");
+        RecordMgr.Instance.IsUnlockMixMode = true;
+        RecordMgr.Instance.IsRemoveAdmob = true;
         play.Run("key Escape", "wait 1", "call MenuUI OnStore", "wait 1");
         Assert.Equal("Diamond_01,Diamond_02,Diamond_03,Tip_01,Tip_02,"
             + string.Join(",", Enumerable.Range(2, 8).Select(i => "Unlockchap_" + i)) + ",UnlockAllCard", Items());
@@ -202,7 +205,8 @@ public class ServiceTests
     public void RemovedAdsShowNeitherInLevelsNorOnPause()
     {
         using Play play = new Play();
-        play.Run("set RecordMgr IsRemoveAdmob true", "call MenuUI OnStartGame", "wait 1", "call SetLangUI OnNext",
+        RecordMgr.Instance.IsRemoveAdmob = true;
+        play.Run("call MenuUI OnStartGame", "wait 1", "call SetLangUI OnNext",
             "wait 2", "call LevelTowerLvItem[0] Click \"Level (1)\"", "wait 2", "call LevelHelpUI OnBack", "wait 1");
         play.Run("call LevelStatusUI OnPause", "wait 1");
         Assert.DoesNotContain("AdMob: banner 1 shown", play.Log);

@@ -1,8 +1,9 @@
-// Stand-in for NGUI's EventDelegate: a call to a callback added in code, or to a method (no
-// arguments, public or private) of a target wired in the inspector.
+// Stand-in for NGUI's EventDelegate: a call to a callback added in code, or to a method (public or
+// private, with no argument or the one object parameter set in the inspector) of a target wired there.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 [Serializable]
@@ -12,6 +13,7 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
+    [SerializeField] UnityEngine.Object mParameter;
     [NonSerialized] Callback mCallback;
 
     public EventDelegate(Callback callback)
@@ -19,11 +21,15 @@ public class EventDelegate
         mCallback = callback;
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName)
+    public EventDelegate(MonoBehaviour target, string methodName, UnityEngine.Object parameter = null)
     {
         mTarget = target;
         mMethodName = methodName;
+        mParameter = parameter;
     }
+
+    public MonoBehaviour target { get { return mTarget; } }
+    public string methodName { get { return mMethodName; } }
 
     /// <summary>The callback, or else the target's method (a destroyed target is not called).</summary>
     public void Execute()
@@ -34,9 +40,24 @@ public class EventDelegate
         }
         else if (mTarget != null)
         {
-            MethodInfo m = mTarget.GetType().GetMethod(mMethodName,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            ((Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, m))();
+            MethodInfo m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            try
+            {
+                m.Invoke(mTarget, m.GetParameters().Length == 0 ? null : new object[] { mParameter });
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+    }
+
+    /// <summary>Calls each delegate of a copy of list: callbacks may remove themselves or add others.</summary>
+    public static void Execute(List<EventDelegate> list)
+    {
+        foreach (EventDelegate d in list.ToArray())
+        {
+            d.Execute();
         }
     }
 

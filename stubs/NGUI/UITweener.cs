@@ -41,11 +41,7 @@ public abstract class UITweener : MonoBehaviour
         mFactor = Mathf.Clamp01(mFactor);
         OnUpdate(mFactor);
         enabled = false;
-        // A copy: callbacks may remove themselves or add others.
-        foreach (EventDelegate d in new List<EventDelegate>(onFinished))
-        {
-            d.Execute();
-        }
+        EventDelegate.Execute(onFinished);
     }
 
     public void Play(bool forward)

@@ -36,9 +36,11 @@ public class UITexture : UIWidget
     public Texture mainTexture;
 }
 
+/// <summary>depth: panels of a higher depth are drawn over (and take the taps of) those below.</summary>
 public class UIPanel : UIRect
 {
     [SerializeField] float mAlpha = 1f;
+    public int depth;
 
     public override float alpha
     {
@@ -109,6 +111,16 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    /// <summary>The tap that reached the button: calls each delegate of onClick while it is enabled.</summary>
+    public void OnClick()
+    {
+        if (enabled)
+        {
+            EventDelegate.Execute(onClick);
+        }
+    }
 }
 
 public static class NGUITools
