@@ -221,7 +221,7 @@ public static class Host
         return p == null ? 0 : p.depth;
     }
 
-    /// <summary>set OBJ MEMBER VALUE: a field or property of one of the object's components.</summary>
+    /// <summary>set OBJ MEMBER VALUE: a public field (no property setter) of one of the object's components.</summary>
     static void _Set(string[] w)
     {
         GameObject go = _Find(w[1], out string name);
@@ -233,25 +233,19 @@ public static class Host
         foreach (Component c in _Comps(go, name))
         {
             FieldInfo f = c.GetType().GetField(w[2], BindingFlags.Public | BindingFlags.Instance);
-            PropertyInfo p = f == null ? c.GetType().GetProperty(w[2], BindingFlags.Public | BindingFlags.Instance) : null;
-            Type t = f != null ? f.FieldType : p != null && p.CanWrite ? p.PropertyType : null;
-            if (t == null) continue;
-            object v = _Convert(w[3], t);
+            if (f == null) continue;
+            object v = _Convert(w[3], f.FieldType);
             if (v == Bad)
             {
                 _Print("error: bad value " + w[3]);
             }
-            else if (f != null)
+            else
             {
                 f.SetValue(c, v);
             }
-            else
-            {
-                p.SetValue(c, v);
-            }
             return;
         }
-        _Print("error: no member " + w[2] + " on " + w[1]);
+        _Print("error: no field " + w[2] + " on " + w[1]);
     }
 
     /// <summary>One line per active object under OBJ (or the scene): indented name, label text, sprite name, slider value.</summary>
