@@ -151,9 +151,9 @@ public static class Host
                 List<GameObject> shown = _Screen();
                 UIButton[] btns = _Screen(true).SelectMany(o => o.GetComponents<UIButton>())
                     .Where(b => b.onClick.Exists(d => d.target == c && d.methodName == m.Name)).ToArray();
-                UIButton btn = btns.FirstOrDefault(b => !_Untappable(b.gameObject, shown)) ?? btns.FirstOrDefault();
-                GameObject shut = (btn != null ? new object[] { btn } : args.Prepend(go))
-                    .Select(a => a as GameObject ?? (a as Component)?.gameObject).FirstOrDefault(o => _Untappable(o, shown));
+                UIButton btn = btns.FirstOrDefault(b => !_Untappable(b.gameObject, shown));
+                GameObject shut = btns.Length > 0 ? (btn == null ? btns[0].gameObject : null)
+                    : args.Prepend(go).Select(a => a as GameObject ?? (a as Component)?.gameObject).FirstOrDefault(o => _Untappable(o, shown));
                 if (shut != null)
                 {
                     _Print("error: " + shut.name + " takes no tap now");
