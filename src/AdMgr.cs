@@ -140,13 +140,17 @@ public class AdMgr : MonoBehaviour
     /// </summary>
     public void BgLoadAd()
     {
-        this.mIAdLoadState = true;
+        this.mIAdLoadState = false;
         //重新讀取插頁式廣告
         var admob = AndroidAdMobController.Instance;
         admob.LoadInterstitialAd();
         if (!this.mBAdLoadState && this.BAdId != string.Empty)
         {
             this.mBAdLoadState = true;
+            if (this.mBanner != null)
+            {
+                admob.DestroyBanner(this.mBanner.id);
+            }
             this.mBanner = admob.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
             this.mBanner.OnLoadedAction += _OnBAdLoaded;
             this.mBanner.OnFailedLoadingAction += _OnBAdFailedLoading;

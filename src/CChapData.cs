@@ -49,7 +49,7 @@ public class CChapData
     {
         get
         {
-            for (int lv = 1; lv < CLevelData.ChapMaxLvDict[this.Chap]; lv++)
+            for (int lv = 1; lv <= CLevelData.ChapMaxLvDict[this.Chap]; lv++)
             {
                 var lvData = this.GetLvData(lv);
                 if (lvData == null || !lvData.IsClearStage)

@@ -15,7 +15,7 @@ public class ExamBlock : MonoBehaviour
     //Click to Play Word Audio
     public void PlaySound()
     {
-        if (temp_Audio == null)
+        if (temp_Audio == null || temp_Audio.name != Word_Sprite)
         {
             temp_Audio = Resources.Load("Audio/" + Word_Sprite) as AudioClip;
         }

@@ -140,6 +140,7 @@ public class GSaveMgr : MonoBehaviour
     		tx,
     		saveData,
     		(long)(recMgr.TotalGameTime * 1000));	
+		Destroy(tx);
 
 	}
 	//--------------------------------------------

@@ -64,7 +64,7 @@ public class GaMgr : MonoBehaviour
 		mGaScreenTitleList.Add(mGaNowScreenTitle);
 		if(mGaScreenTitleList.Count >= GaScreenTitleMaxNum)
 		{
-			mGaScreenTitleList.RemoveAt(GaScreenTitleMaxNum-1);
+			mGaScreenTitleList.RemoveAt(0);
 		}
 	}
 	//--------------------------------------------

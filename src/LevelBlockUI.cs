@@ -403,6 +403,7 @@ public class LevelBlockUI : BaseUI
 		LevelWinUI.Instance.TeachingWord = dataList[0].Split('_')[1];
 
 		//--------------
+		mBlockList.Clear();
 		int dataIdx = 0;
 		for (int y = 0; y < HEIGHT; y++)
 		{

@@ -126,6 +126,7 @@ public class LevelStatusUI : BaseUI
  
     
         Time.timeScale = 0;
+        RecordMgr.Instance.TotalGameTime += (Time.time - GlobalData.Instance.GameTimer);
         
         LevelQuitUI.Instance.Open(() =>
         {

@@ -98,7 +98,7 @@ public class LevelWinUI : BaseUI
         mChapNum = switchchap();
         GlobalData gd = GlobalData.Instance;
         ChapNs.NumSet(gd.Chap);
-        LevelNs.NumSet(gd.Lv % 10);
+        LevelNs.NumSet(CLevelData.GetLevel(gd.Lv).LevelOrder);
     }
  
  

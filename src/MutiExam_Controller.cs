@@ -159,7 +159,7 @@ public class MutiExam_Controller : MonoBehaviour
             int rnd = UnityEngine.Random.Range(0, mAllCardList.Count);
 
             // 新增不同的隨機碼  避免下兩個題目相同
-            if (rnd != lastRnd)
+            if (rnd != lastRnd || mAllCardList.Count == 1)
             {
                 lastRnd = rnd;
                 mQuizList.Add(mAllCardList[rnd]);
@@ -329,6 +329,7 @@ public class MutiExam_Controller : MonoBehaviour
             if (L1 > 10000)
             {
                 GaMgr.Instance.ErrException("SetQuiz", "錯誤！mAnswer="+mAnswer+",mAllCardList.Count="+mAllCardList.Count);
+                break;
             }
 
             errData = mAllCardList[UnityEngine.Random.Range(0, mAllCardList.Count)];

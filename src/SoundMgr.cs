@@ -40,7 +40,7 @@ public class SoundMgr : MonoBehaviour
     {
         get
         {
-            return BgMusicAudio.volume;
+            return RecordMgr.Instance.BgMusic;
         }
         set
         {

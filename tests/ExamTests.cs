@@ -210,6 +210,24 @@ public class ExamTests
         }
     }
 
+    // A card tapped says the word it shows now, not the one an earlier question left on it.
+    [Fact]
+    public void ACardSaysTheWordItShowsOnEveryQuestion()
+    {
+        using Play play = Ready(true);
+        play.Run("call MenuUI OnTotalExam", "wait 0.2");
+        HashSet<string> said = new HashSet<string>();
+        for (int q = 0; q < 20 && said.Count < 2; q++)
+        {
+            play.Run("call ExamBlock[0] PlaySound");
+            string word = Regex.Matches(play.Log, @"Play: \w+?_([a-z]+)\r?$", RegexOptions.Multiline).Last().Groups[1].Value;
+            Assert.Equal(Cards(play.Run("show Exam_Panel"))[0], word);
+            said.Add(word);
+            Tap(play, true);
+        }
+        Assert.Equal(2, said.Count);
+    }
+
     [Fact]
     public void EscapeLeavesAnExamCountingOnlyItsStart()
     {

@@ -110,6 +110,12 @@ public class ServiceTests
     public void LeavingWithoutCloudSaveQuitsOnAnyKeyAfterTheAd()
     {
         using Play play = new Play();
+        // while an interstitial is still loading, none is shown and the caller goes on at once
+        bool closed = false;
+        AdMgr.Instance.BgLoadAd();
+        AdMgr.Instance.OpenIAd(() => closed = true);
+        Assert.True(closed);
+        Assert.DoesNotContain("AdMob: interstitial shown", play.Log);
         play.Run("key Escape", "wait 0.3");
         Assert.Contains("AdMob: interstitial shown", play.Log);
         Assert.False(File.Exists(Snapshot(play)));
