@@ -147,10 +147,8 @@ public class AdMgr : MonoBehaviour
         if (!this.mBAdLoadState && this.BAdId != string.Empty)
         {
             this.mBAdLoadState = true;
-            if (this.mBanner != null)
-            {
-                admob.DestroyBanner(this.mBanner.id);
-            }
+            //銷毀先前載入失敗的橫幅廣告
+            this.DestroyBAd();
             this.mBanner = admob.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
             this.mBanner.OnLoadedAction += _OnBAdLoaded;
             this.mBanner.OnFailedLoadingAction += _OnBAdFailedLoading;
