@@ -43,7 +43,7 @@ public class GameClearMode : MonoBehaviour
     {
         CChapData chap = RecordMgr.GetChapData(GlobalData.Instance.Chap, false);
 
-        List<string> goodArr = new List<string>();
+        List<string> wordList = new List<string>();
         for (int i=0; i < chap.ClearWordList.Count; i++)
         {
             string clearW = chap.ClearWordList[i];
@@ -53,23 +53,23 @@ public class GameClearMode : MonoBehaviour
                 clearW = clearW.Split('_')[1];
             }
 
-            if (!goodArr.Contains(clearW))
+            if (!wordList.Contains(clearW))
             {
-                goodArr.Add(clearW);
+                wordList.Add(clearW);
             }
         }
     
-        for (int i = 0; i < goodArr.Count; i++)
+        for (int i = 0; i < wordList.Count; i++)
         {
-            GameObject obj = NGUITools.AddChild(Grid.gameObject, ItemPrefab) as GameObject;
-            ClearPicBlockItem CPI = obj.GetComponent<ClearPicBlockItem>();
-            CPI.SetData(CWord.AutoGetSprite(goodArr[i], 0));
-            CPI.Root = gameObject;
+            GameObject obj = NGUITools.AddChild(Grid.gameObject, ItemPrefab);
+            ClearPicBlockItem item = obj.GetComponent<ClearPicBlockItem>();
+            item.SetData(CWord.AutoGetSprite(wordList[i], 0));
+            item.Root = gameObject;
 
             if (i == 0)
             {
                 FirstItem = obj;
-                SoundMgr.Instance.PlayWord(goodArr[i]);
+                SoundMgr.Instance.PlayWord(wordList[i]);
             }
         }
         Grid.Reposition ();

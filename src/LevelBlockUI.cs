@@ -35,8 +35,7 @@ public class LevelBlockUI : BaseUI
 	{
 		set
 		{
-			var p = VisibleRoot.GetComponent<UIPanel>();
-			p.alpha = value;
+			VisibleRoot.GetComponent<UIPanel>().alpha = value;
 		}
 	}
 	// For combo
@@ -150,12 +149,12 @@ public class LevelBlockUI : BaseUI
 			if (mClick.Count == 2)
 			{
 				int id0 = mClick[0];
-				int x1 = (id0 % 6) + 1;
-				int y1 = (id0 / 6) + 1;
+				int x1 = (id0 % WIDTH) + 1;
+				int y1 = (id0 / WIDTH) + 1;
 
 				int id1 = mClick[1];
-				int x2 = (id1 % 6) + 1;
-				int y2 = (id1 / 6) + 1;
+				int x2 = (id1 % WIDTH) + 1;
+				int y2 = (id1 / WIDTH) + 1;
 
 				WaitProcessing.SetActive(true);
 				_TestClickSuccess(x1, y1, x2, y2, ELinkMode.User);
@@ -236,15 +235,15 @@ public class LevelBlockUI : BaseUI
 			}
 		}
 
-		var emptyList = new List<PicBlockItem>();
-		emptyList.AddRange(mBlockList);
-		MyApi.ShuffleListData(emptyList);
+		var shuffledList = new List<PicBlockItem>();
+		shuffledList.AddRange(mBlockList);
+		MyApi.ShuffleListData(shuffledList);
 		PicBlockItem emptyPb1 = null;
 		PicBlockItem emptyPb2 = null;
 
-		for (int i = 0; i < emptyList.Count; i++)
+		for (int i = 0; i < shuffledList.Count; i++)
 		{
-			var pb = emptyList[i];
+			var pb = shuffledList[i];
 			if (pb.SpriteName != "空白")
 				continue;
 
@@ -438,15 +437,14 @@ public class LevelBlockUI : BaseUI
 
         if (recMgr.Language == "hira+kata")
         {
-            string check = name;
-            if (!mImgStateDict.ContainsKey(check))
+            if (!mImgStateDict.ContainsKey(name))
             {
-                mImgStateDict[check] = 0;
+                mImgStateDict[name] = 0;
             }
-            var state = mImgStateDict[check];
-            mImgStateDict[check] = 1 - state;
+            var state = mImgStateDict[name];
+            mImgStateDict[name] = 1 - state;
 
-            name = CWord.AutoGetSprite(check, state);
+            name = CWord.AutoGetSprite(name, state);
         }
         else
         {
@@ -1030,7 +1028,7 @@ public class LevelBlockUI : BaseUI
 		}
 
 
-		var pbItemList = new List<PicBlockItem>();
+		List<PicBlockItem> pbItemList;
 
 		switch (dir)
 		{
@@ -1044,7 +1042,7 @@ public class LevelBlockUI : BaseUI
 
 						foreach (var item in pbItemList)
 						{
-							item.BlockTweenScale.GetComponent<TweenScale>().ResetToBeginning();
+							item.BlockTweenScale.ResetToBeginning();
 						}
 					}
 				}
@@ -1058,7 +1056,7 @@ public class LevelBlockUI : BaseUI
 
 					foreach (var item in pbItemList)
 					{
-						item.BlockTweenScale.GetComponent<TweenScale>().ResetToBeginning();
+						item.BlockTweenScale.ResetToBeginning();
 					}
 				}
 				break;

@@ -42,7 +42,7 @@ public class LevelQuitUI : BaseUI
  
  
     System.Action mOkCb;
-    System.Action mCalcenCb;
+    System.Action mCancelCb;
     public void OnOk()
     {
         Visible = false;
@@ -56,9 +56,9 @@ public class LevelQuitUI : BaseUI
     {
         Visible = false;
  
-        if (mCalcenCb != null)
+        if (mCancelCb != null)
         {
-            mCalcenCb();
+            mCancelCb();
         }
     }
  
@@ -66,7 +66,7 @@ public class LevelQuitUI : BaseUI
     public void Open(System.Action okCb, System.Action cancelCb)
     {
         mOkCb = okCb;
-        mCalcenCb = cancelCb;
+        mCancelCb = cancelCb;
         Visible = true;
     }
  

@@ -50,7 +50,7 @@ public class LevelWinUI : BaseUI
     GameObject mNowObj;
     GameObject mNextObj;
     int mPartCount; //==== 執行面板順序
-    int temp = -1;
+    int mWinFxIdx = -1;
     int mChapNum;
     int mOpenTreasureTimerId;
     int mTreasureSndTimerId;
@@ -95,7 +95,7 @@ public class LevelWinUI : BaseUI
         snd.SetBgMusic(res.NormalBgClip);
  
         RecordMgr.Instance.WinPassCount++;
-        mChapNum = switchchap();
+        mChapNum = _GetClearedChap();
         GlobalData gd = GlobalData.Instance;
         ChapNs.NumSet(gd.Chap);
         LevelNs.NumSet(CLevelData.GetLevel(gd.Lv).LevelOrder);
@@ -104,28 +104,28 @@ public class LevelWinUI : BaseUI
  
     public void SetWinFx()
     {
-        switch (temp)
+        switch (mWinFxIdx)
         {
             case -1:
-                temp += 1;
-                Labels[temp].SetActive(true);
+                mWinFxIdx += 1;
+                Labels[mWinFxIdx].SetActive(true);
                 break;
             case 0:
                 //Part1---------fx_0001 || chap
                 if (mChapNum == 0)
                 {
-                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[temp]);
+                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[mWinFxIdx]);
                     fx.transform.localScale = new Vector3(1, 1, 1);
-                    fx.transform.localPosition = Labels[temp].transform.localPosition;
-                    temp += 1;
-                    Labels[temp].SetActive(true);
+                    fx.transform.localPosition = Labels[mWinFxIdx].transform.localPosition;
+                    mWinFxIdx += 1;
+                    Labels[mWinFxIdx].SetActive(true);
                 }
                 else //==== 當chap改變OR第一次開啟
                 {
-                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[temp]);
+                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[mWinFxIdx]);
                     fx.transform.localScale = new Vector3(1, 1, 1);
-                    fx.transform.localPosition = Labels[temp].transform.localPosition;
-                    temp += 1;
+                    fx.transform.localPosition = Labels[mWinFxIdx].transform.localPosition;
+                    mWinFxIdx += 1;
                     successChap();
                 }
                 
@@ -134,18 +134,18 @@ public class LevelWinUI : BaseUI
                 //Part1---------reward
                 if (mChapNum == 0)
                 {
-                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[temp]);
+                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[mWinFxIdx]);
                     fx.transform.localScale = new Vector3(1, 1, 1);
-                    fx.transform.localPosition = Labels[temp].transform.localPosition;
-                    temp += 1;
-                    Labels[temp].SetActive(true);
+                    fx.transform.localPosition = Labels[mWinFxIdx].transform.localPosition;
+                    mWinFxIdx += 1;
+                    Labels[mWinFxIdx].SetActive(true);
                 }
                 else
                 {
-                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[temp]);
+                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[mWinFxIdx]);
                     fx.transform.localScale = new Vector3(1, 1, 1);
-                    fx.transform.localPosition = Labels[temp].transform.localPosition;
-                    temp += 1;
+                    fx.transform.localPosition = Labels[mWinFxIdx].transform.localPosition;
+                    mWinFxIdx += 1;
                     stamp.SetActive(true);
                 }
                 break;
@@ -153,10 +153,10 @@ public class LevelWinUI : BaseUI
                 //Part1---------level || chap
                 if (mChapNum == 0)
                 {
-                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[temp]);
+                    GameObject fx = NGUITools.AddChild(Fx_Panels, WinFX_PreFabs[mWinFxIdx]);
                     fx.transform.localScale = new Vector3(1, 1, 1);
-                    fx.transform.localPosition = Labels[temp].transform.localPosition;
-                    temp += 1;
+                    fx.transform.localPosition = Labels[mWinFxIdx].transform.localPosition;
+                    mWinFxIdx += 1;
                 }
                 break;
         }
@@ -214,14 +214,14 @@ public class LevelWinUI : BaseUI
  
                     if (!isOverView)
                     {
-                        CWord tempWord = new CWord(TeachingWord);
-                        CSyllabaryData tempWordAttribute = CSyllabaryData.GetData(tempWord.Word);
-                        HiraWordSprite.spriteName = tempWord.HiraSprite;
-                        HiraWordLabel.text = tempWordAttribute.Hiragana;
-                        KataWordSprite.spriteName = tempWord.KataSprite;
-                        KataWordLabel.text = tempWordAttribute.Katakana;
-                        TeachWordLabel.text = CStringData.GetString(tempWord.Word);
-                        WordInfoSprite.spriteName = tempWord.AutoGetSprite(0);
+                        CWord word = new CWord(TeachingWord);
+                        CSyllabaryData syllabary = CSyllabaryData.GetData(word.Word);
+                        HiraWordSprite.spriteName = word.HiraSprite;
+                        HiraWordLabel.text = syllabary.Hiragana;
+                        KataWordSprite.spriteName = word.KataSprite;
+                        KataWordLabel.text = syllabary.Katakana;
+                        TeachWordLabel.text = CStringData.GetString(word.Word);
+                        WordInfoSprite.spriteName = word.AutoGetSprite(0);
  
                         LevelStatusUI.Instance.Visible = false;
                         mNowObj = Part2;
@@ -327,7 +327,7 @@ public class LevelWinUI : BaseUI
         LevelStatusUI.Instance.OnNextGame();
     }
  
-    private int switchchap()
+    private int _GetClearedChap()
     {
         GlobalData gd = GlobalData.Instance;
         int chapLength = CLevelData.GetChapData(gd.Chap).Count;
@@ -336,8 +336,7 @@ public class LevelWinUI : BaseUI
             gd.Lv = 1;
             chapLength = 10;
         }
-        int chapListNum = gd.Lv % chapLength == 0 ? gd.Lv / chapLength : 0;
-        return chapListNum;
+        return gd.Lv % chapLength == 0 ? gd.Lv / chapLength : 0;
     }
  
     public void QuickEndTalk(GameObject button)

@@ -101,12 +101,12 @@ public class PicBlockItem : MonoBehaviour
     public void OnLink(bool isScaleIcon)
     {
         // 再建立一個 ClearFX
-        LevelBlockUI staticData = LevelBlockUI.Instance;
+        LevelBlockUI blockUI = LevelBlockUI.Instance;
         // The link effect is spawned under LevelBlockUI's panel, not this tile, and moved to the
         // tile's world position, so it is not part of the blanked tile.
-        GameObject VisibleRoot = NGUITools.AddChild(staticData.LinkFxPanel, staticData.LinkFxPrefab);
-        VisibleRoot.transform.position = transform.position;
-        VisibleRoot.transform.localScale = Vector3.one;
+        GameObject linkFx = NGUITools.AddChild(blockUI.LinkFxPanel, blockUI.LinkFxPrefab);
+        linkFx.transform.position = transform.position;
+        linkFx.transform.localScale = Vector3.one;
 
         mIsSelected = false;
         // With the collider off, the cleared tile ignores taps until OnRestoreBlockAnimEnd or
@@ -197,16 +197,16 @@ public class PicBlockItem : MonoBehaviour
     /// </summary>
     public void Swap(PicBlockItem pb)
     {
-        string in1 = IconSprite.spriteName;
-        string fn1 = FrameSprite.spriteName;
+        string iconName = IconSprite.spriteName;
+        string frameName = FrameSprite.spriteName;
         {           
             SpriteName = pb.SpriteName;
             FrameSprite.spriteName = pb.FrameSprite.spriteName;
             Collider.enabled = SpriteName != "空白";
         }
         {
-            pb.SpriteName = in1;
-            pb.FrameSprite.spriteName = fn1;
+            pb.SpriteName = iconName;
+            pb.FrameSprite.spriteName = frameName;
             pb.Collider.enabled = pb.SpriteName != "空白";
         }
     }
@@ -332,32 +332,32 @@ public class PicBlockItem : MonoBehaviour
     {
         // The copies are cloned before the originals are set to "空白", so they still show the old
         // icon and frame for 0.4 seconds; isScale enlarges them to 1.35.
-        var obj = NGUITools.AddChild(gameObject, IconSprite.gameObject);
-        obj.transform.localPosition = IconSprite.gameObject.transform.localPosition;
+        var iconCopy = NGUITools.AddChild(gameObject, IconSprite.gameObject);
+        iconCopy.transform.localPosition = IconSprite.gameObject.transform.localPosition;
         if (isScale)
         {
-            obj.transform.localScale = new Vector3(1.35f, 1.35f, 1.0f);
+            iconCopy.transform.localScale = new Vector3(1.35f, 1.35f, 1.0f);
         }
         else
         {
-            obj.transform.localScale = Vector3.one;
+            iconCopy.transform.localScale = Vector3.one;
         }
        
-        var obj2 = NGUITools.AddChild(gameObject, FrameSprite.gameObject);
-        obj2.transform.localPosition = FrameSprite.gameObject.transform.localPosition;
+        var frameCopy = NGUITools.AddChild(gameObject, FrameSprite.gameObject);
+        frameCopy.transform.localPosition = FrameSprite.gameObject.transform.localPosition;
         if (isScale)
         {
-            obj2.transform.localScale = new Vector3(1.35f, 1.35f, 1.0f);
+            frameCopy.transform.localScale = new Vector3(1.35f, 1.35f, 1.0f);
         }
         else
         {
-            obj2.transform.localScale = Vector3.one;
+            frameCopy.transform.localScale = Vector3.one;
         }
 
         IconSprite.spriteName = "空白";
         FrameSprite.spriteName = "空白";
-        GameObject.Destroy(obj, 0.4f);
-        GameObject.Destroy(obj2, 0.4f);
+        GameObject.Destroy(iconCopy, 0.4f);
+        GameObject.Destroy(frameCopy, 0.4f);
     }
 
     private void _AllDepthUp() 
@@ -378,8 +378,8 @@ public class PicBlockItem : MonoBehaviour
 
     public void ComboFx(int combo)
     {
-        var staticData = LevelBlockUI.Instance;
-        var obj = NGUITools.AddChild(staticData.ComboPanel, staticData.ComboPrefab);
+        var blockUI = LevelBlockUI.Instance;
+        var obj = NGUITools.AddChild(blockUI.ComboPanel, blockUI.ComboPrefab);
         obj.GetComponent<Combo>().StartFx(combo);
         // The position is set after StartFx, in world space, so the effect appears over this tile
         // while parented to LevelBlockUI's combo panel.
