@@ -65,15 +65,15 @@ public class AchievementItem : MonoBehaviour
             }
         }
     }
-    private void StarOn(int temp)
+    private void StarOn(int idx)
     {
-        temp_Star[temp].enabled = true;
-        temp_Star[temp].GetComponent<TweenScale>().PlayForward();
+        temp_Star[idx].enabled = true;
+        temp_Star[idx].GetComponent<TweenScale>().PlayForward();
         // InitStars is false while AchievementUI builds the rows, so stars already earned light
         // without the burst. The burst is moved under FxPos and put on layer 10.
         if (GlobalData.Instance.InitStars)
         {
-            GameObject obj = NGUITools.AddChild(temp_Star[temp].gameObject, StarFx);
+            GameObject obj = NGUITools.AddChild(temp_Star[idx].gameObject, StarFx);
             obj.transform.parent = FxPos.transform;
             obj.layer = 10;
         }

@@ -16,8 +16,8 @@ public class AchievementReachUI : BaseUI2
         {
             if (mInstance == null)
             {
-                GameObject prefab = NGUITools.AddChild(UIRoot.list[0].gameObject, ResourceMgr.Instance.AchievementReachUiPrefab);
-                mInstance = prefab.GetComponent<AchievementReachUI>();
+                GameObject obj = NGUITools.AddChild(UIRoot.list[0].gameObject, ResourceMgr.Instance.AchievementReachUiPrefab);
+                mInstance = obj.GetComponent<AchievementReachUI>();
             }
             return mInstance;
         }

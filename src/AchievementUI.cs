@@ -111,8 +111,8 @@ public class AchievementUI : BaseUI
     {
         for (int i = 0; i < mDataList.Count; i++)
         {
-            var VisibleRoot = NGUITools.AddChild(Grid.gameObject, ItemPrefab);           
-            var aItem = VisibleRoot.GetComponent<AchievementItem>();
+            var itemObj = NGUITools.AddChild(Grid.gameObject, ItemPrefab);           
+            var aItem = itemObj.GetComponent<AchievementItem>();
             aItem.gameObject.name = "AchievementItem_" + (i + 1);
             aItem.FxView = FxView;
             aItem.FxPos = FxStarOn.transform.parent.gameObject;
@@ -202,14 +202,14 @@ public class AchievementUI : BaseUI
     public void GetReward(int idx)
     {
         SoundMgr.Instance.PlaySound(ResourceMgr.Instance.AchievementClip);
-        RecordData Rdate = RecordMgr.RData;
+        RecordData rData = RecordMgr.RData;
         // The star is recorded and saved before any animation, while the diamond is only added
         // when the coin flight ends, in ContinueSetReward.
-        Rdate.AchievementStarList[idx]++;
+        rData.AchievementStarList[idx]++;
         RecordMgr.OnDataChange();
 
         // 取得獎勵星星
-        mItemList[idx].Stars(Rdate.AchievementStarList[idx]);
+        mItemList[idx].Stars(rData.AchievementStarList[idx]);
         StartCoroutine("SetCoinFx", idx);
     }
     private IEnumerator SetCoinFx(int idx)
@@ -221,7 +221,7 @@ public class AchievementUI : BaseUI
         var Coin_Prefab = aItem.Coin_Prefab;
 
         aItem.UnLockMode.GetComponent<BoxCollider>().enabled = false;
-        var obj = NGUITools.AddChild(Coin_sprite.gameObject, Coin_Prefab);
+        var obj = NGUITools.AddChild(Coin_sprite, Coin_Prefab);
         Coin_sprite.SetActive(false);
 
         var pos = obj.GetComponent<TweenPosition>();

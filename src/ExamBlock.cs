@@ -4,7 +4,7 @@ public class ExamBlock : MonoBehaviour
 {
     public UISprite actionIcon;
     public string Word_Sprite;
-    private AudioClip temp_Audio;
+    private AudioClip mClip;
 
     // Use this for initialization
     void Start()
@@ -15,12 +15,12 @@ public class ExamBlock : MonoBehaviour
     //Click to Play Word Audio
     public void PlaySound()
     {
-        if (temp_Audio == null || temp_Audio.name != Word_Sprite)
+        if (mClip == null || mClip.name != Word_Sprite)
         {
-            temp_Audio = Resources.Load("Audio/" + Word_Sprite) as AudioClip;
+            mClip = Resources.Load("Audio/" + Word_Sprite) as AudioClip;
         }
         GetComponent<AudioSource>().Stop();
-        GetComponent<AudioSource>().clip = temp_Audio;
+        GetComponent<AudioSource>().clip = mClip;
         GetComponent<AudioSource>().Play();
     }
 

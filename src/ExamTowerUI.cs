@@ -147,15 +147,15 @@ public class ExamTowerUI : BaseUI
 
         for (int chap = CLevelData.MaxChapter; chap >= 1; chap--)
         {
-            var visibleRoot = NGUITools.AddChild(Table.gameObject, ItemPrefab);
-            var etItem = visibleRoot.GetComponent<ExamTowerItem>();
+            var itemObj = NGUITools.AddChild(Table.gameObject, ItemPrefab);
+            var etItem = itemObj.GetComponent<ExamTowerItem>();
             etItem.gameObject.name = "chapExam" + chap;
             etItem.Chap = chap;
 
             etItem.Locker_Label.text = string.Format(CStringData.GetString("SingleExam_NotFinish"), chap);
             etItem.Chap_number.text = string.Format(CStringData.GetString("SingleExam_Quiz_Chapter"), chap);
 
-            mObjList.Add(visibleRoot);
+            mObjList.Add(itemObj);
         }
         Table.Reposition();
         Reset_Chap();

@@ -286,26 +286,26 @@ public class Exam_Controller : MonoBehaviour
             result.Girl.FaceSwitch("教學中國女孩臉-傷心");
         }
 
-        RecordMgr data = RecordMgr.Instance;
+        RecordMgr recMgr = RecordMgr.Instance;
 
         //! 紀錄總時間
-        data.ExamTotalTime += mResponseTime;
-        data.CorrectCount += mCorrectCount;
-        data.ErrorCount += mErrorCount;
+        recMgr.ExamTotalTime += mResponseTime;
+        recMgr.CorrectCount += mCorrectCount;
+        recMgr.ErrorCount += mErrorCount;
 
         //! 紀錄全對
         if (mCorrectRate == 100)
         {
-            data.AllCorrectCount++;
+            recMgr.AllCorrectCount++;
         }
 
-        data.ExamTotalScore += Scores;
+        recMgr.ExamTotalScore += Scores;
 
 
         // 沒有通關
         if (!isPass)
         {
-            data.ExamFailCount++;
+            recMgr.ExamFailCount++;
         }
 
         result.Score.text = string.Format(CStringData.GetString("SingleExam_TotalScore"), 
@@ -318,7 +318,7 @@ public class Exam_Controller : MonoBehaviour
                                                                 mErrorCount);
         
         result.CorrectRate.text = string.Format(CStringData.GetString("SingleExam_AccurateRate"),
-                                                                (float)mCorrectRate);
+                                                                mCorrectRate);
 
         result.PerResponseTime.text = string.Format(CStringData.GetString("SingleExam_AverageTime"),
                                                                 mAvgTime);
@@ -353,7 +353,7 @@ public class Exam_Controller : MonoBehaviour
             sound.PlaySound(res.RightClip);
 			mCorrectCount += 1;
 
-            int lv = (int)(Timer.temp_QuizTime / 1.0f);
+            int lv = (int)Timer.temp_QuizTime;
             if (Timer.temp_QuizTime > 9)
                 lv = 10;
             if (Timer.temp_QuizTime < 1)
@@ -398,9 +398,9 @@ public class Exam_Controller : MonoBehaviour
 	}
 
     //! 鎖定或解除遊戲撥放器
-    private void _LockGameBlock(bool temp)
+    private void _LockGameBlock(bool isLock)
     {
-        if (temp)
+        if (isLock)
         {
             for (int i = 0; i < GameBlocks.Length; i++)
             {

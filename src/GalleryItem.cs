@@ -23,10 +23,10 @@ public class GalleryItem : MonoBehaviour
         {
             // 跳對話匡
             int costDiamond = CCommonData.Data.UnlockCardCost;
-            string mgs = string.Format(CStringData.GetString("UnlockAllCard_01"), costDiamond);
+            string msg = string.Format(CStringData.GetString("UnlockAllCard_01"), costDiamond);
 
 
-            MsgBoxUI.Instance.ShowAsk(mgs, () =>
+            MsgBoxUI.Instance.ShowAsk(msg, () =>
             {
                 RecordMgr recordMgr = RecordMgr.Instance;
                 // Diamonds are checked when the player confirms, not when asked. On success the

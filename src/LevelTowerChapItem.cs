@@ -64,13 +64,13 @@ public class LevelTowerChapItem : MonoBehaviour
 		var words = CLevelData.GetChapInfo(Chap);
 		if (words == null) { return; }
 
-		var val = 0;
+		var mixValue = 0;
 		for (var i = 0; i < CardSpriteArr.Length; i++) {
 			if (i >= words.Length) { break; }
 
 			var cardSprite = CardSpriteArr[i];
-			cardSprite.spriteName = CWord.AutoGetSprite(words[i], val);
-			val = 1 - val;
+			cardSprite.spriteName = CWord.AutoGetSprite(words[i], mixValue);
+			mixValue = 1 - mixValue;
 			cardSprite.enabled = true;
 		}
 	}

@@ -97,7 +97,7 @@ public class LevelTowerLvItem : MonoBehaviour
 		Chap = chap;
 		transform.localScale = new Vector3(1, 0, 1);
 
-		var val = 0;
+		var mixValue = 0;
 		for (var i = 0; i < Levels.Length; i++) {
 			Levels[i].GetComponentInChildren<UILabel>().text = string.Format("{0}~{1}", Chap, (i + 1));
 
@@ -106,14 +106,14 @@ public class LevelTowerLvItem : MonoBehaviour
 			if (words != null) {
 				if (1 <= words.Length) {
 					var cardSprite1 = CardSpriteArr1[i];
-					cardSprite1.spriteName = CWord.AutoGetSprite(words[0], val);
-					val = 1 - val;
+					cardSprite1.spriteName = CWord.AutoGetSprite(words[0], mixValue);
+					mixValue = 1 - mixValue;
 					cardSprite1.enabled = true;
 				}
 				if (2 <= words.Length) {
 					var cardSprite2 = CardSpriteArr2[i];
-					cardSprite2.spriteName = CWord.AutoGetSprite(words[1], val);
-					val = 1 - val;
+					cardSprite2.spriteName = CWord.AutoGetSprite(words[1], mixValue);
+					mixValue = 1 - mixValue;
 					cardSprite2.enabled = true;
 				}
 			}

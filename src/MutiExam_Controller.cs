@@ -87,8 +87,7 @@ public class MutiExam_Controller : MonoBehaviour
     //! 回主選單
     public void BackMenu ()
     {
-        GlobalData data = GlobalData.Instance;
-        data.Chap = 0;
+        GlobalData.Instance.Chap = 0;
 
         TimeBarState = false;
         GaMgr.Instance.LogScreen("選單介面");
@@ -267,13 +266,13 @@ public class MutiExam_Controller : MonoBehaviour
         Result_Normal_Panel.GetComponent<TweenAlpha>().PlayForward();
 	}
 
-	private void SetFx(string str1)
+	private void SetFx(string winner)
 	{
-		if (str1 == "Player1")
+		if (winner == "Player1")
 		{
             FxCamera.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
 		}
-		else if(str1 == "Player2")
+		else if(winner == "Player2")
 		{
             FxCamera.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		}
@@ -294,12 +293,12 @@ public class MutiExam_Controller : MonoBehaviour
     }
 
     //! 結束或啟動卡片
-    public void CardTriiger(bool temp)
+    public void CardTriiger(bool enable)
     {
         for (int i = 0; i < player.Length; i++)
         {
-            player[i].Cards[0].GetComponent<BoxCollider>().enabled =  temp;
-            player[i].Cards[1].GetComponent<BoxCollider>().enabled =  temp;
+            player[i].Cards[0].GetComponent<BoxCollider>().enabled =  enable;
+            player[i].Cards[1].GetComponent<BoxCollider>().enabled =  enable;
         }
     }
 
@@ -313,10 +312,10 @@ public class MutiExam_Controller : MonoBehaviour
 
     private void SetQuiz()
     {
-        List<string> sameArr = new List<string>();
+        List<string> choices = new List<string>();
 
         mAnswer = mQuizList[lastQuizNum - 1];
-        sameArr.Add(mAnswer);
+        choices.Add(mAnswer);
 
         //! 安排隨機的錯誤結果
         string errData = string.Empty;
@@ -334,21 +333,21 @@ public class MutiExam_Controller : MonoBehaviour
 
             errData = mAllCardList[UnityEngine.Random.Range(0, mAllCardList.Count)];
 
-            if (CWord.IsSameWord(errData, sameArr))
+            if (CWord.IsSameWord(errData, choices))
             {
                 errData = string.Empty;
             }
 
-            if (CWord.IsExclusiveWord(errData, sameArr))
+            if (CWord.IsExclusiveWord(errData, choices))
             {
                 errData = string.Empty;
             }
         }
         while(errData == string.Empty || errData == mAnswer);
 
-        sameArr.Add(errData);
+        choices.Add(errData);
 
-        MyApi.ShuffleListData(sameArr);
+        MyApi.ShuffleListData(choices);
         
         //Prepear Label
         for (int i = 0; i < player.Length; i++)
@@ -359,11 +358,11 @@ public class MutiExam_Controller : MonoBehaviour
             mecard1.ResetAns();
             mecard2.ResetAns();
 
-            mecard1.CardName = sameArr[0];
-            mecard2.CardName = sameArr[1];
+            mecard1.CardName = choices[0];
+            mecard2.CardName = choices[1];
             
-            mecard1.CardSprite.spriteName = CWord.AutoGetSprite(sameArr[0], -1);
-            mecard2.CardSprite.spriteName = CWord.AutoGetSprite(sameArr[1], -1);
+            mecard1.CardSprite.spriteName = CWord.AutoGetSprite(choices[0], -1);
+            mecard2.CardSprite.spriteName = CWord.AutoGetSprite(choices[1], -1);
 
             mecard1.gameObject.SetActive(true);
             mecard2.gameObject.SetActive(true);
