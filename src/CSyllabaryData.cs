@@ -17,7 +17,7 @@ public class CSyllabaryData {
 		CSyllabaryData data = mDataList.Find( ( CSyllabaryData d ) => { return d.eng==eng; } );
 		if( data==null )
 		{
-			Debug.LogError( "CAnalyticsData: 找不到資料！eng=" + eng );
+			Debug.LogError( "CSyllabaryData: 找不到資料！eng=" + eng );
 		}
 		
 		return data;

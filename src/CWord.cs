@@ -74,8 +74,7 @@ public class CWord {
 	/// <param name="mixValue">0:固定hira 1:固定kata -1:random. default=0 (hira) </param>
 	public static string AutoGetSprite( string str, int mixValue=0 )
 	{
-		CWord CW = new CWord( str );
-		return CW.AutoGetSprite( mixValue );
+		return new CWord( str ).AutoGetSprite( mixValue );
 	}
 	
 	
@@ -86,8 +85,7 @@ public class CWord {
 	/// <param name="word">Word.</param>
 	public static string GetCollectionWord( string word )
 	{
-		CWord CW = new CWord( word );
-		return CW.Word;
+		return new CWord( word ).Word;
 	}
 	
 	

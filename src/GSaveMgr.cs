@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class GSaveMgr : MonoBehaviour 
 {
@@ -48,13 +47,13 @@ public class GSaveMgr : MonoBehaviour
 	private void _OnGameSaveLoaded(GP_SpanshotLoadResult res)
 	{
 		_DelTimer();
-		int idx = 0;
+		int loadState = 0;
 		if(res.IsSucceeded) 
 		{
-			idx = RecordData.GLoad(res.Snapshot.stringData);
+			loadState = RecordData.GLoad(res.Snapshot.stringData);
 		}
 		mIsLoadEnd = true;
-		if(mLoadCb != null) mLoadCb(res.IsSucceeded, idx);
+		if(mLoadCb != null) mLoadCb(res.IsSucceeded, loadState);
 		mLoadCb = null;
 	}
 	//--------------------------------------------
@@ -74,15 +73,15 @@ public class GSaveMgr : MonoBehaviour
 		mSaveCb = null;
 	}
 	//--------------------------------------------
-	private void _OnSaveConflict(GP_SnapshotConflict res)
+	private void _OnSaveConflict(GP_SnapshotConflict conflict)
 	{
-		GP_Snapshot local = res.Snapshot;
-		GP_Snapshot remote = res.ConflictingSnapshot;
+		GP_Snapshot local = conflict.Snapshot;
+		GP_Snapshot remote = conflict.ConflictingSnapshot;
 
 		int state = RecordData.GSaveConflict(local.stringData, remote.stringData);
 		Debug.Log("雲端存檔衝突: state=" + state);
-		if(state >= 0) res.Resolve(local);
-		else if(state < 0) res.Resolve(remote);
+		if(state >= 0) conflict.Resolve(local);
+		else if(state < 0) conflict.Resolve(remote);
 
 		Debug.Log("處理雲端記錄衝突完成！");
 

@@ -127,10 +127,10 @@ public class GaMgr : MonoBehaviour
 		SendAnalytics("18001", rData.CollectionList.Count);
 	}
 	//--------------------------------------------
-	public void SendAnalytics(string ID, int tempValue)
+	public void SendAnalytics(string ID, int value)
 	{
 		CAnalyticsData data = CAnalyticsData.GetData(ID);
-		LogEvent(data.category, data.action, data.analysis_id, tempValue);
+		LogEvent(data.category, data.action, data.analysis_id, value);
 
 	}
 }

@@ -15,8 +15,8 @@ public class LoadingUI : MonoBehaviour {
         {
             if (mInstance == null)
             {
-                GameObject Mypanel = NGUITools.AddChild(UIRoot.list[0].gameObject, ResourceMgr.Instance.LoadingUiPrefab);
-                mInstance = Mypanel.GetComponent<LoadingUI>();
+                GameObject obj = NGUITools.AddChild(UIRoot.list[0].gameObject, ResourceMgr.Instance.LoadingUiPrefab);
+                mInstance = obj.GetComponent<LoadingUI>();
             }
             return mInstance;
         }

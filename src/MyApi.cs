@@ -112,7 +112,7 @@ public class MyApi {
         // When parent is null, the clone is returned without a parent. Setting t.parent keeps the
         // world pose, so isSetTrans resets the local values to place the clone at the parent's
         // origin. The layer is copied only to the root object, not to its children.
-        GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
         if (go != null && parent != null)
         {
             Transform t = go.transform;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Xml.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -476,7 +475,7 @@ public class OptionUI : BaseUI
     }
 
     /// <summary>
-    /// 開啟GoolgeSave失敗訊息
+    /// 開啟GoogleSave失敗訊息
     /// </summary>
     private void _ShowGSaveFailedMsg()
     {

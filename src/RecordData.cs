@@ -419,38 +419,37 @@ public class RecordData
                 {
                     continue;
                 }
-                var strValue = this.ChapDataDict[chap];
-                var arr = strValue.Split('|');
+                var parts = this.ChapDataDict[chap].Split('|');
                 var chapData = this.ChapInfo.GetChapData(chap);
                 if (chapData == null)
                 {
                     chapData = this.ChapInfo.AddChapData(chap);
                 }
-                var wordArr = arr[0].Split(',');
+                var wordArr = parts[0].Split(',');
                 foreach (var item in wordArr)
                 {
                     chapData.AddWord(item);
                 }
-                var arr2 = arr[1].Split(',');
-                for (int i = 0; i < arr2.Length; i++)
+                var clearArr = parts[1].Split(',');
+                for (int i = 0; i < clearArr.Length; i++)
                 {
                     var lvData = chapData.GetLvData(i + 1);
                     if (lvData == null)
                     {
                         break;
                     }
-                    lvData.IsClearStage = arr2[i] == "1";
+                    lvData.IsClearStage = clearArr[i] == "1";
                     lvData.PassNum = 1;
                 }
-                var arr3 = arr[2].Split(',');
-                for (int i = 0; i < arr3.Length; i++)
+                var rewardArr = parts[2].Split(',');
+                for (int i = 0; i < rewardArr.Length; i++)
                 {
                     var lvData = chapData.GetLvData(i + 1);
                     if (lvData == null)
                     {
                         break;
                     }
-                    lvData.IsGetRewardGold = arr3[i] == "1";
+                    lvData.IsGetRewardGold = rewardArr[i] == "1";
                     lvData.PassNum = 1;
                 }
             }
