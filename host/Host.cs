@@ -1,5 +1,5 @@
 // Stands in for the Unity player: registers the scene builders, runs frames and executes the typed
-// commands of DESIGN.md "The start" (wait, key, call, set, show, quit).
+// commands of the README's "Start" (wait, key, call, set, show, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -3,14 +3,11 @@
  * save callback drops the overlay and opens an ad, whatever res reports. Once the ad closes, any
  * key quits at once, or a timer quits after one second.
  */
-using System;
 using UnityEngine;
 
 public class ExitGameUI : BaseUI
 {
     bool mIsAnyKeyQuitApp;
-
-    private static Action vk;
 
     public static ExitGameUI Instance { get; private set; }
 

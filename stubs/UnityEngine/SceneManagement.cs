@@ -1,5 +1,4 @@
-// Stands in for Unity's engine: UnityEngine.SceneManagement (scenes are the host's builders, see PlayerLoop),
-// and the UnityEngine.UI namespace that some scripts name in a using line.
+// Stands in for Unity's engine: UnityEngine.SceneManagement (scenes are the host's builders, see PlayerLoop).
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -30,10 +29,4 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 	}
-}
-
-namespace UnityEngine.UI
-{
-	// Unity's uGUI lives here; the scripts only name the namespace.
-	internal static class Placeholder { }
 }
