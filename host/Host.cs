@@ -188,9 +188,9 @@ public static class Host
         UIButton btn = go.GetComponent<UIButton>();
         BoxCollider box = _Up(go.transform).Select(t => t.GetComponent<BoxCollider>()).FirstOrDefault(b => b != null);
         if (screen != null && !screen.activeSelf || btn != null && !btn.enabled || box != null && !box.enabled) return true;
-        int depth = _Depth(go);
+        int depth = _Depth(screen);
         return shown.Where((o, i) => o != go && _Overlay(o)
-            && (i > at && _Up(go.transform).Contains(o.transform.parent) || _Depth(o) > depth)).Any();
+            && (i > at && _Up(go.transform).Contains(o.transform.parent) || _Depth(_VisibleRoot(o)) > depth)).Any();
     }
 
     /// <summary>t and its parents.</summary>
@@ -214,10 +214,10 @@ public static class Host
             .FirstOrDefault(v => v != null);
     }
 
-    /// <summary>The depth of the panel of go's screen (its VisibleRoot's UIPanel); 0 when it has none.</summary>
-    static int _Depth(GameObject go)
+    /// <summary>The depth of a screen's panel (its VisibleRoot's UIPanel); 0 when it has none.</summary>
+    static int _Depth(GameObject visibleRoot)
     {
-        UIPanel p = _VisibleRoot(go)?.GetComponent<UIPanel>();
+        UIPanel p = visibleRoot?.GetComponent<UIPanel>();
         return p == null ? 0 : p.depth;
     }
 
